@@ -1,0 +1,521 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using UnityBase.UI;
+using UnityBase.Pattern;
+using Vuforia;
+using System.Linq;
+
+/// <summary>
+/// Main navigation screen: menu, map/pet camera toggle, compass and the pet's speech bubble. It
+/// exposes one event per menu entry.
+/// </summary>
+public class FormNaviBase : FormBase
+{
+    UINavi _uiManager = null;
+
+    ExtendButton btn_Ex_Menu;
+    Button btn_Select;
+    Toggle View;
+    Toggle Compas;
+    Image PetTextBox;
+    Text PetText;
+
+    bool petTextState = true;
+
+    /// <summary>
+    /// Each event below uses the same compare-exchange loop; the backing delegates start empty so
+    /// they can be invoked without null checks.
+    /// </summary>
+    public event Action On_Click_btn_Game
+    {
+        add
+        {
+            Action action = OnGame;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnGame, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnGame;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnGame, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnGame = delegate ()
+    {
+        return;
+    };
+
+    public event Action On_Click_btn_Coupon
+    {
+        add
+        {
+            Action action = OnCoupon;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnCoupon, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnCoupon;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnCoupon, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnCoupon = delegate ()
+    {
+        return;
+    };
+
+    public event Action On_Click_btn_PetRoom
+    {
+        add
+        {
+            Action action = OnPetRoom;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnPetRoom, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnPetRoom;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnPetRoom, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnPetRoom = delegate ()
+    {
+        return;
+    };
+
+    public event Action On_Click_btn_Setting
+    {
+        add
+        {
+            Action action = OnSetting;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSetting, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnSetting;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSetting, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnSetting = delegate ()
+    {
+        return;
+    };
+
+    public event Action On_Click_btn_Notice
+    {
+        add
+        {
+            Action action = OnNotice;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnNotice, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnNotice;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnNotice, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnNotice = delegate ()
+    {
+        return;
+    };
+
+    public event Action On_Click_btn_Stamp
+    {
+        add
+        {
+            Action action = OnStamp;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnStamp, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnStamp;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnStamp, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnStamp = delegate ()
+    {
+        return;
+    };
+
+    public event Action On_Click_btn_Select
+    {
+        add
+        {
+            Action action = OnSelect;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSelect, (Action)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action action = OnSelect;
+            Action action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSelect, (Action)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action OnSelect = delegate ()
+    {
+        return;
+    };
+
+    public event Action<bool> On_Click_toggle_View
+    {
+        add
+        {
+            Action<bool> action = OnViewChange;
+            Action<bool> action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnViewChange, (Action<bool>)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action<bool> action = OnViewChange;
+            Action<bool> action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnViewChange, (Action<bool>)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action<bool> OnViewChange = delegate (bool state)
+    {
+        return;
+    };
+
+    public event Action<bool> On_Open_Menu_State
+    {
+        add
+        {
+            Action<bool> action = OnSubButton;
+            Action<bool> action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnSubButton, (Action<bool>)Delegate.Combine(action2, value), action);
+            }
+            while (action != action2);
+        }
+
+        remove
+        {
+            Action<bool> action = OnSubButton;
+            Action<bool> action2;
+            do
+            {
+                action2 = action;
+                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnSubButton, (Action<bool>)Delegate.Remove(action2, value), action);
+            }
+            while (action != action2);
+        }
+    }
+    Action<bool> OnSubButton = delegate (bool state)
+    {
+        return;
+    };
+
+    /// <summary>
+    /// Assumes UIManager._Instance is a UINavi; otherwise the cast throws.
+    /// </summary>
+    public override void Init()
+    {
+        _uiManager = (UINavi)UIManager._Instance;
+
+        View = transform.Find("ViewToggle").GetComponent<Toggle>();
+        btn_Ex_Menu = transform.Find("Menu").GetComponent<ExtendButton>();
+        btn_Select = transform.Find("btn_Select").GetComponent<Button>();
+        Compas = transform.Find("Compas").GetComponent<Toggle>();
+
+        PetTextBox = transform.Find("PetTextBox").GetComponent<Image>();
+        PetText = PetTextBox.transform.Find("Text").GetComponent<Text>();
+
+        View.onValueChanged.AddListener((bool value) =>
+        {
+            On_ViewChange(value);
+        });
+
+        btn_Select.onClick.AddListener(() =>
+        {
+            OnSelect();
+        });
+
+        btn_Ex_Menu.On_Click_btn_SubButton += Btn_Ex_Menu_On_Click_btn_SubButton;
+
+        Compas.onValueChanged.AddListener((bool value) =>
+        {
+            On_CompasChange(value);
+        });
+
+        // Forwards the menu's open-state event straight to OnSubButton's current value. Handlers
+        // added later through On_Open_Menu_State replace OnSubButton and are not seen by the menu.
+        btn_Ex_Menu.On_Open_SubBUtton += OnSubButton;
+
+        SetPetText();
+    }
+
+    public void Update()
+    {
+        if (NaviManager._Instance != null)
+        {
+            // In normal mode the compass follows CompasManager's rotation. Otherwise, or when
+            // NaviManager is absent, it eases back to zero rotation.
+            if (NaviManager._Instance._CompasRotationMode == false)
+            {
+                CompasManager._Instance.SetRotate(Compas.transform, Vector3.forward);
+            }
+            else
+            {
+                var targetRotation = Quaternion.Euler(Vector3.zero);
+
+                // Lerp factor deltaTime * 1.5 gives frame-rate–independent easing; at 60 fps each
+                // frame closes about 2.5 % of the remaining angle.
+                Compas.transform.localRotation = Quaternion.Lerp(Compas.transform.localRotation, targetRotation, Time.deltaTime * 1.5f);
+            }
+        }
+        else
+        {
+            var targetRotation = Quaternion.Euler(Vector3.zero);
+
+            Compas.transform.localRotation = Quaternion.Lerp(Compas.transform.localRotation, targetRotation, Time.deltaTime * 1.5f);
+        }
+
+        // The bubble tracks the player every frame until PetTextBoxOut clears petTextState; after
+        // that it stays hidden.
+        if (petTextState == true)
+        {
+            if (NaviManager._Instance != null && NaviManager._Instance._Player != null)
+            {
+                if (PetTextBox.gameObject.activeSelf == false)
+                {
+                    PetTextBox.gameObject.SetActive(true);
+                }
+
+                PetTextBox.GetComponent<RectTransform>().anchoredPosition = GetPosition();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Projects a point 15 units above the player into screen pixels for the bubble's anchored
+    /// position. Example: viewport (0.5, 0.6) on a 1080×1920 screen gives (540 − 188.5, 1152) =
+    /// (351.5, 1152).
+    /// </summary>
+    Vector2 GetPosition()
+    {
+        Vector3 poi = NaviManager._Instance._Player.transform.position;
+        Vector3 worldPosition_convert = Camera.main.WorldToViewportPoint(new Vector3(poi.x, poi.y + 15, poi.z));
+        Vector2 worldObject_ScreenPosition = new Vector2(((Screen.width * worldPosition_convert.x)), (Screen.height * worldPosition_convert.y));
+
+        // Shifts left by 188.5 pixels so the bubble sits relative to the pet rather than with its
+        // anchor point on it.
+        Vector2 result = new Vector2(worldObject_ScreenPosition.x - 188.5f, worldObject_ScreenPosition.y);
+
+        return result;
+    }
+
+    public bool GetSubButtonOpen()
+    {
+        return this.btn_Ex_Menu.isOpenButton;
+    }
+
+    void SetPetText()
+    {
+         // Range(0, 10) returns 0–9, so values 7–9 (30 %) pick one of the random tips, and 0–6 (70
+         // %) show the event notice.
+         int ranPetMsgNum = UnityEngine.Random.Range(0, 10);
+         if (ranPetMsgNum >= 7)
+         {
+            List<string> PetMsgs = new List<string>();
+            PetMsgs.Add("주변에 쿠폰이나 포인트리 선물이 있으니 획득해 보자구");
+            PetMsgs.Add("게임을 성공시켜 보물상자를 열면 선물이 나온다구");
+            PetMsgs.Add("레벨이 오르면 다른 동물친구를 얻을 수 도 있지");
+
+            // The integer overload of Range excludes its maximum, so the index stays within
+            // 0..Count−1.
+            PetText.text = PetMsgs[UnityEngine.Random.Range(0, PetMsgs.Count)];
+        }
+         else
+         {
+             PetText.text = "포인트리 획득 이벤트 진행중!! 공지사항내 이벤트 필독!!";
+        }
+    }
+
+    /// <summary>
+    /// Hides the bubble 3 s after this call. Calling it again starts another coroutine, which only
+    /// repeats the hide.
+    /// </summary>
+    public void StartText()
+    {
+        StartCoroutine(PetTextBoxOut());
+    }
+
+    IEnumerator PetTextBoxOut()
+    {
+        yield return new WaitForSeconds(3);
+        petTextState = false;
+        PetTextBox.gameObject.SetActive(false);
+    }
+
+    void On_ViewChange(bool value)
+    {
+        // Hides the toggle's own image while the pet view is on.
+        View.image.enabled = !value;
+
+        // Off maps to the Map view, on maps to the FollowPet view.
+        _uiManager.On_ChangeCameraView(value == false ? UINavi.CameraViewMode.Map : UINavi.CameraViewMode.FollowPet);
+    }
+
+    /// <summary>
+    /// The toggle's value is ignored; every change flips the mode in NaviManager, so the toggle and
+    /// the mode can drift out of sync.
+    /// </summary>
+    void On_CompasChange(bool value)
+    {
+        NaviManager._Instance.CompasModeChange();
+    }
+
+    void Btn_Ex_Menu_On_Click_btn_SubButton(string btnName)
+    {
+        // Clicks are ignored while the menu animation runs, which prevents a second action and a
+        // second panel movement mid-animation.
+        if (btn_Ex_Menu._RunType == ExtendButton.AnimType.None)
+        {
+            // Strings must match the sub-button names exactly, including the lowercase
+            // "btn_petRoom". An unknown name fires no event but still moves the panel.
+            switch (btnName)
+            {
+                case "btn_Game":
+                {
+                    OnGame();
+                }
+                break;
+
+                case "btn_Coupon":
+                {
+                    OnCoupon();
+                }
+                break;
+
+                case "btn_petRoom":
+                {
+                    OnPetRoom();
+                }
+                break;
+
+                case "btn_Setting":
+                {
+                    OnSetting();
+                }
+                break;
+
+                case "btn_Notice":
+                {
+                    OnNotice();
+                }
+                break;
+
+                case "btn_Stamp":
+                {
+                    OnStamp();
+                }
+                break;
+            }
+            // Moves the menu panel after any handled click, including names that match no case.
+            btn_Ex_Menu.On_Click_buttonMovePanel();
+        }
+	}
+}
