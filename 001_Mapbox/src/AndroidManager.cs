@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityBase.Pattern;
-using UnityBase.Utill;
 using UnityBase.Resource;
 using UnityBase.UI;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityBase.Pattern;
 using UnityBase.UI;
-using UnityBase.Event;
 using UnityBase.Resource;
 using UnityEngine.EventSystems;
 using System;

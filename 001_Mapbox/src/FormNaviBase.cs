@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System;
 using UnityBase.UI;
 using UnityBase.Pattern;
-using Vuforia;
 using System.Linq;
 
 /// <summary>
@@ -455,8 +454,8 @@ public class FormNaviBase : FormBase
         // Hides the toggle's own image while the pet view is on.
         View.image.enabled = !value;
 
-        // Off maps to the Map view, on maps to the FollowPet view.
-        _uiManager.On_ChangeCameraView(value == false ? UINavi.CameraViewMode.Map : UINavi.CameraViewMode.FollowPet);
+        // Off maps to the Nomal (map) view, on maps to the ARView (pet) view.
+        _uiManager.On_ChangeCameraView(value == false ? UINavi.CameraViewMode.Nomal : UINavi.CameraViewMode.ARView);
     }
 
     /// <summary>

@@ -254,7 +254,7 @@ public class FormNaviCommentPanel : FormBase
     {
         Close();
 
-        if (GlobalData._Instance.userdata.loginType == UserManager.LOGIN_TYPE.NONE)
+        if (GlobalData._Instance.userdata.loginType == (int)GlobalData.LoginType.GUEST)
         {
             On_Click_Btn_Comment(State, markerData);
         }

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityBase.UI;
 using UnityEngine.SceneManagement;
 
-using Vuforia;
 
 public class FormNaviGuestDown : FormBase {
 

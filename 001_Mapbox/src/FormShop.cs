@@ -134,7 +134,7 @@ public class FormShop : FormBase
     {
         FormMessageBox.Open(Singleton<ResourceManager>._Instance.Load<FormMessageBox>("UI", "MessageBox"), "상점", "아이템을 구매하시겠습니까?", (result) => 
         {
-            if(result == FormMessageBox.btnType.Confirm)
+            if(result == FormMessageBox.btnType.OK)
             {
                 // Buying needs all four: enough gold, the prerequisite check, the level limit, and
                 // the item not already owned.

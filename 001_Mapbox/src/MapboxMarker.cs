@@ -1,12 +1,6 @@
 using Mapbox.Unity.Map;
 using Mapbox.Unity.Utilities;
 using Mapbox.Utils;
-using Mapbox.Unity.MeshGeneration;
-using Mapbox.Unity.MeshGeneration.Components;
-using Mapbox.Unity.MeshGeneration.Data;
-using Mapbox.Unity.MeshGeneration.Factories;
-using Mapbox.Unity.MeshGeneration.Filters;
-using Mapbox.Unity.MeshGeneration.Interfaces;
 using UnityBase.UI;
 using UnityEngine;
 using UnityEngine.UI;

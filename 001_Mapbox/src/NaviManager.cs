@@ -574,7 +574,7 @@ public class NaviManager : MonoBehaviour
                 {
                     // Only OK leads to the quit prompt. Any other result just closes the box, and
                     // the next failure event asks again.
-                    if (r == FormMessageBox.btnType.OK_CANCEL_OK)
+                    if (r == FormMessageBox.btnType.OK)
                     {
                         FormMessageBox._MessageBox.gameObject.SetActive(false);
 

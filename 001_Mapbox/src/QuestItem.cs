@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityBase.Pattern;
 using UnityBase.Resource;
+using UnityBase.UI;
 
 
 /// <summary>

@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityBase.Pattern;
 using UnityEngine.SceneManagement;
 using UnityBase.Resource;
-using UnityBase.Contents;
 using UIManager = UnityBase.UI.UIManager;
-using UnityBase.Utill;
 
 /// <summary>
 /// A plain class created through Activator, not a component.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UIManager = UnityBase.UI.UIManager;
-using TNUtill = UnityBase.Utill.TNUtill;
 
 /// <summary>
 /// Scrolls the texture sideways in steps rather than smoothly.

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityBase.UI;
 using UnityBase.Pattern;
 using UnityBase.Resource;
-using UnityBase.Network;
 using UnityEngine.UI;
 using System;
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// A coupon the user holds; GlobalData keeps the list. No field of it is read yet.
+/// </summary>
+public class CouponData
+{
+}
