@@ -18,7 +18,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using System.Xml.Linq;
 
-static class Program
+public static class Program
 {
     // Hosts of Constant.RootUrl / RootUrlDev and the path prefix of Constant.RootUrl.
     static readonly string[] Hosts = { "m.partner-app.example", "dm.partner-app.example", "localhost" };
@@ -26,9 +26,16 @@ static class Program
 
     static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
     static X509Certificate2 Cert;
-    static bool Maintenance;
+    public static bool Maintenance;
 
     static void Main(string[] args)
+    {
+        Console.WriteLine($"listening on http://127.0.0.1:{Start(args)}");
+        Thread.Sleep(Timeout.Infinite);
+    }
+
+    /// <summary>Starts serving on a background thread and returns the port.</summary>
+    public static int Start(string[] args)
     {
         int port = 0;
         string certFile = null, dataDir = null;
@@ -51,7 +58,12 @@ static class Program
         }
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
-        Console.WriteLine($"listening on http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}");
+        new Thread(() => Accept(listener)) { IsBackground = true }.Start();
+        return ((IPEndPoint)listener.LocalEndpoint).Port;
+    }
+
+    static void Accept(TcpListener listener)
+    {
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();

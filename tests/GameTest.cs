@@ -1,0 +1,86 @@
+// Test fixture: the stand-in server runs in the test process; each test starts from a reset engine, fresh
+// PlayerPrefs and fresh game singletons, with the host's scene builders, and drives the game with the host's commands.
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    static readonly object Gate = new object();
+    static bool Started;
+    protected readonly StringWriter Out = new StringWriter();
+    readonly string Prefs = Path.GetTempFileName();
+
+    protected GameTest()
+    {
+        lock (Gate)
+        {
+            if (!Started)
+            {
+                string cert = Path.Combine(Path.GetTempPath(), "game-server-" + Environment.ProcessId + ".pem");
+                string proxy = "http://127.0.0.1:" + global::Program.Start(new[] { "--port", "0", "--cert", cert });
+                Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
+                Environment.SetEnvironmentVariable("HTTPS_PROXY", proxy);
+                Environment.SetEnvironmentVariable("SSL_CERT_FILE", cert);
+                Started = true;
+            }
+        }
+        global::Program.Maintenance = false;
+        File.Delete(Prefs);
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Prefs);
+        StandIn.Reset();
+        StandIn.Platform = RuntimePlatform.Android;
+        StandIn.Out = Out;
+        // Plain-class singletons (GlobalData, TNSceneManager, ...) start anew, as in a new run of the app.
+        foreach (Type t in typeof(UILoad).Assembly.GetTypes().Concat(typeof(UnityBase.Pattern.Singleton<>).Assembly.GetTypes()))
+        {
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+            {
+                if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(UnityBase.Pattern.Singleton<>))
+                {
+                    b.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                }
+            }
+        }
+        Scenes.RegisterAll();
+    }
+
+    public void Dispose()
+    {
+        StandIn.Reset();
+        File.Delete(Prefs);
+    }
+
+    /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
+    protected string Run(params string[] lines)
+    {
+        int from = Out.GetStringBuilder().Length;
+        foreach (string line in lines)
+        {
+            Commands.Run(line);
+        }
+        return Out.ToString().Substring(from);
+    }
+
+    /// <summary>Boots s_Load and runs frames until the login scene is up.</summary>
+    protected void Boot()
+    {
+        StandIn.LoadScene("s_Load");
+        WaitFor("s_LogIn");
+    }
+
+    /// <summary>Runs frames (at most the given seconds) until that scene is loaded.</summary>
+    protected void WaitFor(string scene, float seconds = 5)
+    {
+        for (int i = 0; i < seconds * 30 && StandIn.CurrentScene != scene; i++)
+        {
+            StandIn.Frame();
+        }
+        Assert.Equal(scene, StandIn.CurrentScene);
+    }
+}
