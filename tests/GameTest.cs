@@ -74,6 +74,27 @@ public abstract class GameTest : IDisposable
         WaitFor("s_LogIn");
     }
 
+    /// <summary>
+    /// Boots, signs in as a new guest who has accepted the terms and chosen the first start pet (as B2, B6 and B7
+    /// do), then loads that scene.
+    /// </summary>
+    protected void SignInWithPet(string scene)
+    {
+        Boot();
+        var net = UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance;
+        bool done = false;
+        UnityBase.Pattern.Singleton<GlobalData>._Instance.loginType = GlobalData.LoginType.GUEST;
+        net.GuestLogin(b => net.SetUserPet("1", () => net.GetUserData(true, () => done = true)));
+        for (int i = 0; i < 300 && !done; i++)
+        {
+            StandIn.Frame();
+        }
+        Assert.True(done);
+        UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType = "1";
+        UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene((SceneName)System.Enum.Parse(typeof(SceneName), scene));
+        WaitFor(scene);
+    }
+
     /// <summary>Runs frames (at most the given seconds) until that scene is loaded.</summary>
     protected void WaitFor(string scene, float seconds = 5)
     {
