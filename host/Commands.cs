@@ -191,6 +191,11 @@ namespace Host
             {
                 sb.Append(" [Text \"").Append((text.text ?? "").Replace("\r", "\\r").Replace("\n", "\\n")).Append("\"]");
             }
+            TextMesh mesh = go.GetComponent<TextMesh>();
+            if (mesh != null)
+            {
+                sb.Append(" [TextMesh \"").Append(mesh.text).Append("\"]");
+            }
             Toggle toggle = go.GetComponent<Toggle>();
             if (toggle != null)
             {
@@ -214,6 +219,11 @@ namespace Host
             if (image != null && image.sprite != null)
             {
                 sb.Append(" [Image ").Append(image.sprite.name).Append(']');
+            }
+            RawImage raw = go.GetComponent<RawImage>();
+            if (raw != null)
+            {
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " [RawImage uv {0:0.##} {1:0.##}]", raw.uvRect.x, raw.uvRect.y));
             }
             return sb.ToString();
         }

@@ -95,7 +95,7 @@ public abstract class GameTest : IDisposable
         WaitFor(scene);
     }
 
-    /// <summary>Runs frames (at most the given seconds) until that scene is loaded.</summary>
+    /// <summary>Runs frames (at most the given seconds) until that scene is loaded, then one more for its Start.</summary>
     protected void WaitFor(string scene, float seconds = 5)
     {
         for (int i = 0; i < seconds * 30 && StandIn.CurrentScene != scene; i++)
@@ -103,5 +103,6 @@ public abstract class GameTest : IDisposable
             StandIn.Frame();
         }
         Assert.Equal(scene, StandIn.CurrentScene);
+        StandIn.Frame();
     }
 }

@@ -80,7 +80,7 @@ public class ExtendButton : MonoBehaviour
 
             Layout = SubButtons.GetComponent<GridLayoutGroup>();
 
-            btn_SubList = SubButtons.transform.GetComponentsInChildren<Button>();
+            btn_SubList = SubButtons.transform.GetComponentsInChildren<Button>(true);
 
             RectTransform = new RectTransform[btn_SubList.Length];
             StartPostion = new Vector2[btn_SubList.Length];

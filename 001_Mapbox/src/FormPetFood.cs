@@ -87,6 +87,7 @@ public class FormPetFood : FormBase
                                 FormMessageBox._MessageBox.gameObject.SetActive(false);
                                 PetControll._Instance.PlayAnimation("eat");
                                 _Instance.SetPetText("뭔가 맛있는걸 사주면 기분이 좋아질 것 같아!!");
+                                Singleton<GlobalData>._Instance.userMissionData.SetData("4", 1);
                             });
                         });
                     }

@@ -151,6 +151,7 @@ public class FormShop : FormBase
                         {
                             LoadData();
                             FormMessageBox._MessageBox.gameObject.SetActive(false);
+                            Singleton<GlobalData>._Instance.userMissionData.SetData("5", 1);
                         });
                     });
                 }

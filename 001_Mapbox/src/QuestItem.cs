@@ -118,6 +118,7 @@ public class QuestItem : MonoBehaviour {
 
 			FormMessageBox.Open(ResourceManager._Instance.Load<FormMessageBox>("UI", "MessageBox"), "퀘스트완료", m_text, (FormMessageBox.btnType r) =>
 			{
+				FormMessageBox._MessageBox.gameObject.SetActive(false);
 				UINavi ui = UIManager._Instance as UINavi;
 
 				// The row is removed only after the user dismisses the message box.

@@ -115,6 +115,7 @@ public class UIAR : UIManager
 
         Animator ani = Box.GetComponent<Animator>();
         ani.Play("Clear");
+        Singleton<GlobalData>._Instance.userMissionData.SetData("3", 1);
 
         SingletonObject<TNNetworkUtil>._Instance.ARGameEnd(true, j =>
         {

@@ -129,6 +129,7 @@ public class UIGame : UIManager
     private void Manager_On_GameFail()
     {
         // Score, item gold spent and gold held are reported before the end panel is shown.
+        Singleton<GlobalData>._Instance.userMissionData.SetData("1", Manager._Score);
         SingletonObject<TNNetworkUtil>._Instance.StandardGameEnd("1", Manager._Score, Manager._UseItemGold, Manager._HaveGameGold, () =>
         {
             SingletonObject<TNNetworkUtil>._Instance.GetUserData(false, () =>

@@ -107,6 +107,7 @@ public class UIGameBlik : UIManager
     private void _Instance_On_Game_End()
     {
         // The turn count is sent in the score position for this mode.
+        Singleton<GlobalData>._Instance.userMissionData.SetData("2", GameManager._Instance._nTurn);
         SingletonObject<TNNetworkUtil>._Instance.StandardGameEnd("2", GameManager._Instance._nTurn, GameManager._Instance._UseItemGold, GameManager._Instance._HaveGameGold, () =>
         {
             SingletonObject<TNNetworkUtil>._Instance.GetUserData(false, () =>

@@ -1,4 +1,4 @@
-// Host example: s_LogIn (UILogin with FormLogin, FormGuestDown and FormDown).
+// Host example: s_LogIn (UILogin with its scrolling background BG, FormLogin, FormGuestDown and FormDown).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +12,7 @@ namespace Host
             {
                 Ui.Basics();
                 GameObject root = Ui.Add(null, "UILogin", typeof(UILogin));
+                Ui.Add(root, "BG", typeof(TextureOffsetMove));
                 GameObject login = Ui.Add(root, "FormLogin", typeof(FormLogin));
                 Ui.Add(login, "btn_LiveMateLogin", typeof(Button));
                 Ui.Add(login, "btn_GoogleLogin", typeof(Button));

@@ -9,6 +9,13 @@ namespace Host
             UiPrefabs.Register();
             Load.Register();
             Login.Register();
+            Navi.Register();
+            Blik.Register();
+            Game.Register();
+            Lobby.Register();
+            Pets.Register();
+            Clause.Register();
+            Select.Register();
         }
     }
 }

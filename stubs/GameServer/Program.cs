@@ -100,6 +100,12 @@ public static class Program
                 }
             }
         }
+        // A program built elsewhere (e.g. tests with --artifacts-path) has the game's XML copied beside it.
+        string copied = Path.Combine(AppContext.BaseDirectory, "Resources", "Xml");
+        if (Directory.Exists(copied))
+        {
+            return copied;
+        }
         throw new DirectoryNotFoundException("no 001_Mapbox/Resources/Xml above the working folder; pass --data DIR");
     }
 
@@ -459,10 +465,10 @@ static class Game
         return null;
     }
 
-    /// <summary>Places / wears the owned item (by its own id) or takes it off; one per type.</summary>
+    /// <summary>Places / wears the owned item (by its item id, as the shop sells it) or takes it off; one per type.</summary>
     static JsonNode Flip(Account a, string id)
     {
-        JsonNode item = a.Items.FirstOrDefault(i => (string)i["id"] == id) ?? throw new Refused(1, "not owned " + id);
+        JsonNode item = a.Items.FirstOrDefault(i => (string)i["itemId"] == id) ?? throw new Refused(1, "not owned " + id);
         bool on = !(bool)item["equipOrPlace"];
         foreach (JsonNode other in a.Items.Where(i => (int)i["type"] == (int)item["type"]))
         {

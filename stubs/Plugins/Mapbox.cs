@@ -66,12 +66,13 @@ namespace Mapbox.Unity.Map
 
     /// <summary>
     /// When enabled with a "lat,lon" centre it takes the tile under that point at Zoom as the world origin:
-    /// CenterMercator is that tile's centre in metres and one tile is one world unit. The tile is a child object.
+    /// CenterMercator is that tile's centre in metres and one tile is UnityTileSize world units. The tile is a child object.
     /// </summary>
     public class AbstractMap : MonoBehaviour
     {
         public string LatitudeLongitudeString;
         public int Zoom = 16;
+        public float UnityTileSize = 100;
         public Vector2d CenterMercator;
         public float WorldRelativeScale = 1;
         UnityTile tile;
@@ -91,7 +92,7 @@ namespace Mapbox.Unity.Map
             int tileY = (int)Math.Floor((1 - Math.Log(Math.Tan(latRad) + 1 / Math.Cos(latRad)) / Math.PI) / 2 * tiles);
             double size = 2 * Conversions.OriginShift / tiles;
             CenterMercator = new Vector2d((tileX + 0.5) * size - Conversions.OriginShift, Conversions.OriginShift - (tileY + 0.5) * size);
-            WorldRelativeScale = (float)(1 / size);
+            WorldRelativeScale = (float)(UnityTileSize / size);
 
             string tileName = Zoom + "/" + tileX + "/" + tileY;
             if (tile == null)

@@ -21,9 +21,10 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             GameObject prefab = Runtime.Prefab(path);
-            if (prefab != null)
+            // Another asset type at the prefab's path (a Sprite beside it) is that asset, as in Unity.
+            if (prefab != null && (type.IsInstanceOfType(prefab) || typeof(Component).IsAssignableFrom(type)))
             {
-                return type.IsInstanceOfType(prefab) ? prefab : typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : null;
+                return type.IsInstanceOfType(prefab) ? prefab : prefab.GetComponent(type);
             }
             string assetName = Path.GetFileName(path);
             if (type.IsAssignableFrom(typeof(TextAsset)))
