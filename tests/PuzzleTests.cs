@@ -206,7 +206,7 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
-    public void G1_TimeOutReportsTheScoreAndRetryOrExit()
+    public void G1_G4_TimeOutReportsTheScoreSharesAndRetryOrExit()
     {
         StartGame();
         Assert.False(Shown("UIGame/GameStatePanel/TimeLimit"));
@@ -227,6 +227,9 @@ public class PuzzleTests : GameTest
         Assert.Equal("타임오버", Text("UIGame/ARGameClearPanel/ClearBG/Ribbon/Text"));
         Assert.Equal("10", Text("UIGame/ARGameClearPanel/ScorePanel/Text"));
         Assert.False(Shown("UIGame/ARGameClearPanel/FailBG"));
+        // G4: the end panel shares.
+        Assert.Contains("facebook: share", Run("tap UIGame/ARGameClearPanel/btn_face"));
+        Assert.Contains("android: KakaoSend", Run("tap UIGame/ARGameClearPanel/btn_kakao"));
         var net = SingletonObject<TNNetworkUtil>._Instance;
         JSONObject rows = null;
         net.GetRanking(1, j => rows = j);
