@@ -58,8 +58,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
 
-        public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
-
         public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
 
         public static void LogException(Exception exception) => Console.Error.WriteLine("exception: " + exception);
@@ -138,16 +136,6 @@ namespace UnityEngine
         {
             Values[key] = value;
             Write();
-        }
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Write();
-            }
         }
 
         public static void Save() => Write();

@@ -11,7 +11,6 @@ namespace UnityEngine
         /// <summary>Vertical field of view in degrees.</summary>
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         /// <summary>The first enabled camera tagged "MainCamera" on an active object, else null.</summary>
         public static Camera main

@@ -20,19 +20,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(methodName, value, options);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, null, options);
     }
 
     public class Behaviour : Component
@@ -111,25 +101,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in m_Routines.ToArray())
-            {
-                if (co.m_Routine == routine)
-                {
-                    co.Finish();
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && m_Routines.Contains(routine))
-            {
-                routine.Finish();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in m_Routines.ToArray())
@@ -137,13 +108,6 @@ namespace UnityEngine
                 co.Finish();
             }
         }
-
-        /// <summary>Calls the method by name after time seconds (simulated), unless cancelled or destroyed.</summary>
-        public void Invoke(string methodName, float time) => Runtime.s_Invokes.Add((this, methodName, Time.s_Time + time));
-
-        public void CancelInvoke() => Runtime.s_Invokes.RemoveAll(i => i.owner == this);
-
-        public void CancelInvoke(string methodName) => Runtime.s_Invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 
     public class YieldInstruction
@@ -188,7 +152,6 @@ namespace UnityEngine
 
         private readonly MonoBehaviour m_Owner;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-        internal readonly IEnumerator m_Routine;
         internal readonly string m_Method;
         internal bool m_Done;
         private Wait m_Wait;
@@ -199,7 +162,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Method = method;
             m_Stack.Push(routine);
         }

@@ -36,14 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform => m_Transform;
 
         public GameObject gameObject => this;
@@ -105,12 +97,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                if (r.m_Type0 != null && !r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null)
                 {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(r.m_Type0);
                 }
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
@@ -176,21 +165,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                T c = t.m_GameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default;
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         /// <summary>Calls the method (any access, 0 or 1 parameter) on every script of this active object.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -250,8 +224,6 @@ namespace UnityEngine
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
         }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) => Array.FindAll(Runtime.s_Objects.ToArray(), go => !go.m_Destroyed && go.tag == tag && go.activeInHierarchy);
     }

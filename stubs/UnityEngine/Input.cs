@@ -70,11 +70,7 @@ namespace UnityEngine
 
         public LocationInfo lastData => m_Last;
 
-        public void Start() => m_Started = true;
-
         public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) => m_Started = true;
-
-        public void Stop() => m_Started = false;
     }
 
     public class Compass
@@ -110,8 +106,6 @@ namespace UnityEngine
         public static int touchCount => s_Touches.Length;
 
         public static Touch GetTouch(int index) => s_Touches[index];
-
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
 
         public static bool GetKeyDown(KeyCode key) => s_KeysNow.Contains(key);
 

@@ -26,10 +26,6 @@ namespace UnityEngine
     {
         private readonly string m_Text;
 
-        public TextAsset() : this(string.Empty)
-        {
-        }
-
         public TextAsset(string text)
         {
             m_Text = text ?? string.Empty;
@@ -170,7 +166,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name { get; internal set; }
         public float speed { get; set; } = 1f;
     }
 
@@ -194,7 +189,7 @@ namespace UnityEngine
             {
                 if (!m_States.TryGetValue(name, out AnimationState state) && m_ClipNames.Contains(name))
                 {
-                    state = new AnimationState { name = name };
+                    state = new AnimationState();
                     m_States[name] = state;
                 }
                 return state;
@@ -296,16 +291,6 @@ namespace UnityEngine
         private Material m_Material;
 
         private bool m_Owned;
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set
-            {
-                m_Material = value;
-                m_Owned = false;
-            }
-        }
 
         public Material material
         {

@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_InstanceId;
-
         public override int GetHashCode() => m_InstanceId;
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
@@ -63,8 +61,6 @@ namespace UnityEngine
                 Runtime.s_Destroys.Add((obj, Time.s_Time + t));
             }
         }
-
-        public static void DestroyImmediate(Object obj) => Runtime.DestroyNow(obj);
 
         /// <summary>Keeps the object's root GameObject when a new scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -110,26 +106,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             return Clone(original, null, false, 0, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Clone(original, parent, false, 1, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return Clone(original, parent, worldPositionStays, 1, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Clone(original, null, false, 2, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Clone(original, parent, false, 2, position, rotation);
         }
 
         /// <summary>placing: 0 = at the original's world pose, 1 = under parent, 2 = at position and rotation.</summary>

@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     /// <summary>A box of size around center, in the transform's space (placed, turned and scaled by it).</summary>
@@ -68,15 +67,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector3 point = m_Ray.GetPoint(near);
-            // The face normal in world space: the gradient of the local coordinate along the hit axis.
-            Vector3 p0 = transform.InverseTransformPoint(point);
-            Vector3 gx = transform.InverseTransformPoint(point + Vector3.right) - p0;
-            Vector3 gy = transform.InverseTransformPoint(point + Vector3.up) - p0;
-            Vector3 gz = transform.InverseTransformPoint(point + Vector3.forward) - p0;
-            Vector3 gradient = axis == 0 ? new Vector3(gx.x, gy.x, gz.x) : axis == 1 ? new Vector3(gx.y, gy.y, gz.y) : new Vector3(gx.z, gy.z, gz.z);
-            Vector3 normal = (gradient * -Math.Sign(direction[axis])).normalized;
-            m_Hit = new RaycastHit { collider = this, point = point, normal = normal, distance = near };
+            m_Hit = new RaycastHit { collider = this, distance = near };
             return true;
         }
     }
@@ -84,8 +75,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -120,7 +109,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
 
         // The shape's centre, the z angle in radians and the x, y scale.
         protected void GetFrame(out Vector2 m_Center, out float m_Angle, out Vector2 m_Scale)
@@ -225,9 +213,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        /// <summary>The hit's distance as a fraction of the cast's distance (0 for an unlimited cast).</summary>
-        public float fraction { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -259,8 +244,7 @@ namespace UnityEngine
                         collider = shape,
                         point = origin + unit * t,
                         normal = normal,
-                        distance = t,
-                        fraction = float.IsPositiveInfinity(distance) || distance == 0f ? 0f : t / distance
+                        distance = t
                     };
                 }
             }

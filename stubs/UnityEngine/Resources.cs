@@ -15,8 +15,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         /// <summary>A registered prefab (its root, or that component of it), else Resources/PATH.xml as a TextAsset, else a placeholder.</summary>
         public static Object Load(string path, Type type)
         {

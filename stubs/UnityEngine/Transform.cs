@@ -38,12 +38,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
-        public Vector3 forward => rotation * Vector3.forward;
-
-        public Vector3 up => rotation * Vector3.up;
-
-        public Vector3 right => rotation * Vector3.right;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPosition + localRotation * Vector3.Scale(localScale, point);
@@ -56,29 +50,11 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
         private static Vector3 Divide(Vector3 v, Vector3 s) => new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
-
-        /// <summary>Moves along the object's own axes.</summary>
-        public void Translate(Vector3 translation) => position += TransformDirection(translation);
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        /// <summary>Turns about the object's own axes (z, then x, then y).</summary>
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
 
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         /// <summary>Turns forward (+z) towards the point, up as close to worldUp as it can be.</summary>
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -91,8 +67,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
-
-        public Transform root => m_Parent == null ? this : m_Parent.root;
 
         /// <summary>True when parent is this transform or one of its ancestors.</summary>
         public bool IsChildOf(Transform parent)
@@ -141,14 +115,6 @@ namespace UnityEngine
             m_Parent?.m_Children.Remove(this);
             m_Parent = parent;
             parent?.m_Children.Add(this);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
         }
 
         public int childCount => m_Children.Count;

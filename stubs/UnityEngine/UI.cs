@@ -51,16 +51,7 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField]
-        private Texture m_Texture;
-
-        [SerializeField]
         private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
-
-        public Texture texture
-        {
-            get { return m_Texture; }
-            set { m_Texture = value; }
-        }
 
         public Rect uvRect
         {
@@ -134,9 +125,6 @@ namespace UnityEngine.UI
         {
         }
 
-        /// <summary>The check mark.</summary>
-        public Graphic graphic;
-
         [SerializeField]
         private ToggleGroup m_Group;
 
@@ -144,20 +132,6 @@ namespace UnityEngine.UI
 
         [SerializeField]
         private bool m_IsOn;
-
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                OnDisable();
-                m_Group = value;
-                if (IsActive())
-                {
-                    OnEnable();
-                }
-            }
-        }
 
         public bool isOn
         {
@@ -334,12 +308,6 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
         private void Set(float input)
         {
             // Clamped as Mathf.Clamp does: below min gives min, else above max gives max.
@@ -352,53 +320,16 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>
-    /// A scroll view: content moves inside the viewport (this object's rect when none is set).
-    /// normalizedPosition assumes the usual setup, where content at anchoredPosition (0, 0) has its
-    /// top-left corner on the viewport's top-left corner: x 0 is the left end, y 1 the top.
-    /// </summary>
+    /// <summary>A scroll view: its content moves inside it.</summary>
     public class ScrollRect : UIBehaviour
     {
         [SerializeField]
         private RectTransform m_Content;
 
-        [SerializeField]
-        private RectTransform m_Viewport;
-
         public RectTransform content
         {
             get { return m_Content; }
             set { m_Content = value; }
-        }
-
-        public RectTransform viewport
-        {
-            get { return m_Viewport; }
-            set { m_Viewport = value; }
-        }
-
-        /// <summary>How far the content reaches past the viewport on each axis.</summary>
-        private Vector2 Hidden()
-        {
-            Rect view = (m_Viewport != null ? m_Viewport : (RectTransform)transform).rect;
-            Rect content = m_Content.rect;
-            return new Vector2(content.width - view.width, content.height - view.height);
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get
-            {
-                Vector2 hidden = Hidden();
-                Vector2 at = m_Content.anchoredPosition;
-                return new Vector2(hidden.x <= 0f ? (at.x < 0f ? 1f : 0f) : -at.x / hidden.x,
-                    hidden.y <= 0f ? (at.y > 0f ? 0f : 1f) : 1f - at.y / hidden.y);
-            }
-            set
-            {
-                Vector2 hidden = Hidden();
-                m_Content.anchoredPosition = new Vector2(-value.x * Math.Max(0f, hidden.x), (1f - value.y) * Math.Max(0f, hidden.y));
-            }
         }
     }
 
@@ -449,12 +380,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         protected float m_Spacing;
-
-        public float spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
 
         protected void Stack(bool vertical)
         {
