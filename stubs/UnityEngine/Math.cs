@@ -437,40 +437,10 @@ namespace UnityEngine
             this.height = height;
         }
 
-        // Setting a side keeps the opposite side where it is, as Unity does.
-        public float xMin
-        {
-            get => Math.Min(x, x + width);
-            set
-            {
-                float old = xMax;
-                x = value;
-                width = old - x;
-            }
-        }
-
-        public float yMin
-        {
-            get => Math.Min(y, y + height);
-            set
-            {
-                float old = yMax;
-                y = value;
-                height = old - y;
-            }
-        }
-
-        public float xMax
-        {
-            get => Math.Max(x, x + width);
-            set => width = value - x;
-        }
-
-        public float yMax
-        {
-            get => Math.Max(y, y + height);
-            set => height = value - y;
-        }
+        public float xMin => Math.Min(x, x + width);
+        public float yMin => Math.Min(y, y + height);
+        public float xMax => Math.Max(x, x + width);
+        public float yMax => Math.Max(y, y + height);
 
         public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         public bool Contains(Vector3 point) => Contains((Vector2)point);

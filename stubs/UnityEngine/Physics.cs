@@ -30,40 +30,13 @@ namespace UnityEngine
             Vector3 o = transform.InverseTransformPoint(m_Ray.origin);
             Vector3 d = transform.InverseTransformPoint(m_Ray.origin + m_Ray.direction) - o;
             o -= center;
-            float[] origin = { o.x, o.y, o.z };
-            float[] direction = { d.x, d.y, d.z };
-            float[] half = { Math.Abs(size.x) * 0.5f, Math.Abs(size.y) * 0.5f, Math.Abs(size.z) * 0.5f };
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
-            int axis = -1;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(direction[i]) < 1e-12f)
-                {
-                    if (Math.Abs(origin[i]) > half[i])
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (-half[i] - origin[i]) / direction[i];
-                float t2 = (half[i] - origin[i]) / direction[i];
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                }
-                if (t1 > near)
-                {
-                    near = t1;
-                    axis = i;
-                }
-                far = Math.Min(far, t2);
-                if (near > far)
-                {
-                    return false;
-                }
-            }
+            Vector2 face = default;
             // A ray starting inside a box does not hit it, as in Unity.
-            if (axis < 0 || near < 0f || near > m_MaxDistance)
+            if (!BoxCollider2D.Slab(o.x, d.x, Math.Abs(size.x) * 0.5f, face, ref near, ref far, ref face)
+                || !BoxCollider2D.Slab(o.y, d.y, Math.Abs(size.y) * 0.5f, face, ref near, ref far, ref face)
+                || !BoxCollider2D.Slab(o.z, d.z, Math.Abs(size.z) * 0.5f, face, ref near, ref far, ref face)
+                || near < 0f || near > m_MaxDistance)
             {
                 return false;
             }
@@ -159,7 +132,7 @@ namespace UnityEngine
             return true;
         }
 
-        private static bool Slab(float m_Origin, float m_Direction, float m_Half, Vector2 m_FaceNormal, ref float m_Near, ref float m_Far, ref Vector2 m_Normal)
+        internal static bool Slab(float m_Origin, float m_Direction, float m_Half, Vector2 m_FaceNormal, ref float m_Near, ref float m_Far, ref Vector2 m_Normal)
         {
             if (Math.Abs(m_Direction) < 1e-12f)
             {

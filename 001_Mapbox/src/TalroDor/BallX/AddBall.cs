@@ -1,30 +1,9 @@
-using System;
-using UnityEngine;
-
 namespace TalroDor.BallX
 {
     /// <summary>
-    /// Pickup (tagged Constants.PICKABLE_TAG): a ball passing it gives one more ball from the next turn.
+    /// Pickup: a ball passing it gives one more ball from the next turn.
     /// </summary>
-    public class AddBall : MonoBehaviour, IHitableByBall
+    public class AddBall : Pickup<AddBall>
     {
-        public event Action<AddBall> OnCollision = delegate { };
-
-        public void HitByBall()
-        {
-            OnCollision(this);
-            gameObject.SetActive(false);
-            Destroy(gameObject);
-        }
-
-        private void Update()
-        {
-            // Moved below the player's line by the rows: no longer reachable.
-            if (transform.position.y < GameManager._Instance._bottomLimit.y)
-            {
-                GameManager._Instance.DestroyItem(transform);
-                Destroy(gameObject);
-            }
-        }
     }
 }
