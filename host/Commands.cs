@@ -88,7 +88,7 @@ namespace Host
         }
 
         /// <summary>The object at PATH: names from a root joined by '/', name[i] = the (i+1)th sibling of that name
-        /// (active ones counted first, as `show` lists them).</summary>
+        /// (active ones counted first, as `show` lists them, then the inactive ones).</summary>
         public static GameObject Find(string path)
         {
             Transform cur = null;
@@ -101,9 +101,7 @@ namespace Host
                 {
                     name = part.Substring(0, open);
                 }
-                List<Transform> same = Children(cur).Where(t => t.name == name).ToList();
-                List<Transform> active = same.Where(t => t.gameObject.activeSelf).ToList();
-                List<Transform> list = active.Count > index ? active : same;
+                List<Transform> list = Children(cur).Where(t => t.name == name).OrderBy(t => t.gameObject.activeSelf ? 0 : 1).ToList();
                 if (index >= list.Count)
                 {
                     return null;

@@ -78,6 +78,9 @@ public class BallTests : GameTest
 
         Run("tap " + Base + "btn_Pause");
         Assert.Contains("PausePanel\n    btn_Resume [Button]\n    btn_Retry [Button]", Run("show"));
+        Aim(Bricks[0].transform.position);
+        StandIn.RunSeconds(1);
+        Assert.Empty(Object.FindObjectsOfType<Ball>());
         Run("tap UIGameBlik/PausePanel/btn_Resume");
         Assert.False(Commands.Find("UIGameBlik/PausePanel").activeSelf);
     }

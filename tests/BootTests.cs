@@ -8,7 +8,10 @@ public class BootTests : GameTest
     {
         Boot();
         Assert.Contains("scene: s_LogIn", Out.ToString());
-        Assert.NotNull(UnityBase.Pattern.Singleton<GlobalData>._Instance.LD_PetData);
+        GlobalData data = UnityBase.Pattern.Singleton<GlobalData>._Instance;
+        Assert.All(new object[] { data.LD_BlockData, data.LD_ItemData, data.LD_ExpData, data.LD_PetData, data.LD_MissionTextData, data.LD_MissionData }, Assert.NotNull);
+        // The month's mission is rolled and kept; the device was registered before the login scene was asked for.
+        Assert.NotEqual("", PlayerPrefs.GetString("UserMissionDataID"));
     }
 
     [Fact]
@@ -21,5 +24,22 @@ public class BootTests : GameTest
         Assert.Contains("서버 점검 안내", shown);
         Run("tap UILoad/MessageBox(Clone)/btn_Yes");
         Assert.True(StandIn.QuitRequested);
+    }
+
+    [Fact]
+    public void RefusedCallOpensTheNetworkBoxAndOkSendsItAgain()
+    {
+        Boot();
+        var net = UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance;
+        bool loaded = false;
+        net.GetUserData(true, () => loaded = true);
+        StandIn.RunFrames(2);
+        Assert.Contains("네트워크 오류", Run("show"));
+        Assert.False(loaded);
+
+        net.GuestLogin(b => { });
+        StandIn.RunFrames(2);
+        Run("tap UILogin/MessageBox(Clone)/btn_Yes", "wait 0.1");
+        Assert.True(loaded);
     }
 }

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
                 Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
                 Environment.SetEnvironmentVariable("HTTPS_PROXY", proxy);
                 Environment.SetEnvironmentVariable("SSL_CERT_FILE", cert);
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => File.Delete(cert);
                 Started = true;
             }
         }

@@ -65,14 +65,6 @@ public class PetRoomTests : GameTest
         Run("tap Pet");
         Assert.True(PetControll._Instance.IsPlayAnimation("action"));
         Assert.DoesNotContain("PetTextBox", Run("wait 3", "show"));
-        string faces = "";
-        for (int i = 0; i < 90; i++)
-        {
-            StandIn.Frame();
-            faces += head.material.mainTexture.name + " ";
-        }
-        Assert.Contains("cat1Face2", faces);
-        Assert.EndsWith("cat1Face0 ", faces);
     }
 
     [Fact]

@@ -247,7 +247,7 @@ public class FormNaviCommentPanel : FormBase
     }
 
     /// <summary>
-    /// Closes first, then either reports to the caller when not logged in, or sends the choice
+    /// Closes first, then either reports to the caller for a guest account, or sends the choice
     /// through NaviManager.
     /// </summary>
     public void On_ButtonClick(bool State)

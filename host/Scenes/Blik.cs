@@ -55,17 +55,14 @@ namespace Host
             StandIn.SetField(gm, "gameOver", Resources.Load<AudioClip>("Sound/GameOver"));
             StandIn.SetField(gm, "Pet", pet);
 
-            // Scripts start in the order their objects were made and the stand-in server answers at once: the game
-            // and FormBlikBase (moved under the UI below) are set up before UIGameBlik starts the round.
-            GameObject form = Ui.Add(null, "FormBlikBase", typeof(FormBlikBase));
+            GameObject root = Ui.Add(null, "UIGameBlik", typeof(UIGameBlik));
+            GameObject form = Ui.Add(root, "FormBlikBase", typeof(FormBlikBase));
             Ui.Add(form, "btn_Pause", typeof(Button));
             Ui.Add(form, "btn_UseItem", typeof(Button));
             Ui.Text(form, "LineText", "");
             Ui.Text(form, "BallCountText", "");
             Ui.Text(Ui.Add(form, "CoinSpcae"), "Text", "");
             Ui.Text(Ui.Add(form, "NoticeText"), "Text", "");
-            GameObject root = Ui.Add(null, "UIGameBlik", typeof(UIGameBlik));
-            form.transform.SetParent(root.transform, false);
             GameObject clear = Ui.Off(Ui.Add(root, "FormBlikClear", typeof(FormBlikClear)));
             foreach (string name in new[] { "btn_face", "btn_kakao", "btn_Retry", "btn_Exit" })
             {

@@ -22,17 +22,15 @@ namespace Host
             return panel;
         }
 
-        /// <summary>CouponPanel (FormCoupon, closed): back and partner app buttons, the scrolled list (Contents holding
+        /// <summary>CouponPanel (FormCoupon, closed): back and partner app buttons, the list (Scroll/Contents holding
         /// View), the pool of spare rows and the row template (icon, sentence, time).</summary>
         public static GameObject CouponPanel(GameObject parent)
         {
             GameObject panel = Ui.Off(Ui.Add(parent, "CouponPanel", typeof(FormCoupon)));
             Ui.Add(Ui.Add(panel, "TopPanel"), "Back", typeof(Button));
             Ui.Add(panel, "btn_liivmate", typeof(Button));
-            GameObject scroll = Ui.Add(panel, "Scroll", typeof(ScrollRect));
-            GameObject contents = Ui.Add(scroll, "Contents");
+            GameObject contents = Ui.Add(Ui.Add(panel, "Scroll"), "Contents");
             GameObject view = Ui.Add(contents, "View", typeof(VerticalLayoutGroup));
-            scroll.GetComponent<ScrollRect>().content = (RectTransform)contents.transform;
             GameObject item = Ui.Off(Ui.Add(panel, "Item", typeof(CouponItem)));
             ((RectTransform)item.transform).sizeDelta = new Vector2(1080, 220);
             Ui.Add<Image>(item, "Icon");

@@ -20,7 +20,6 @@ namespace Host
             StandIn.RegisterPrefab("UI/ClosedLoading", () =>
             {
                 GameObject loading = Ui.Add(null, "ClosedLoading", typeof(FormSceneLoad));
-                Ui.Add(loading, "SpriteBK", typeof(Image));
                 UISpriteAnimation spinner = Ui.Add<UISpriteAnimation>(loading, "SpriteAnim");
                 spinner.isLoop = true;
                 for (int i = 1; i <= 8; i++)

@@ -21,7 +21,7 @@ using System.Xml.Linq;
 public static class Program
 {
     // Hosts of Constant.RootUrl / RootUrlDev and the path prefix of Constant.RootUrl.
-    static readonly string[] Hosts = { "m.partner-app.example", "dm.partner-app.example", "localhost" };
+    static readonly string[] Hosts = { "m.partner-app.example", "dm.partner-app.example" };
     const string Prefix = "/cxysv";
 
     static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -153,7 +153,7 @@ public static class Program
             }
             byte[] body = new byte[headers.TryGetValue("Content-Length", out string length) ? int.Parse(length) : 0];
             stream.ReadExactly(body);
-            (int status, string json) = Answer(parts[1], headers, Encoding.UTF8.GetString(body));
+            (int status, string json) = Answer(parts[1], stream is not SslStream, headers, Encoding.UTF8.GetString(body));
             byte[] bytes = Encoding.UTF8.GetBytes(json);
             Write(stream, Encoding.ASCII.GetBytes($"HTTP/1.1 {status} {(status == 200 ? "OK" : "Not Found")}\r\n" +
                 $"Content-Type: application/json; charset=utf-8\r\nContent-Length: {bytes.Length}\r\n\r\n"), bytes);
@@ -187,11 +187,12 @@ public static class Program
         stream.Flush();
     }
 
-    /// <summary>Paths under the prefix go to the game's calls; anything else is the server-state page.</summary>
-    static (int, string) Answer(string target, Dictionary<string, string> headers, string body)
+    /// <summary>Paths under the prefix go to the game's calls; a plain request for "/" is the server-state page; else 404.</summary>
+    static (int, string) Answer(string target, bool plain, Dictionary<string, string> headers, string body)
     {
         Uri uri = new Uri(target.StartsWith('/') ? "http://local" + target : target);
-        if (!uri.AbsolutePath.StartsWith(Prefix))
+        string path = uri.AbsolutePath;
+        if (plain && path == "/")
         {
             return (200, new JsonObject
             {
@@ -206,11 +207,11 @@ public static class Program
             string[] kv = pair.Split('=', 2);
             fields[Unescape(kv[0])] = kv.Length > 1 ? Unescape(kv[1]) : "";
         }
-        // The token may come as "Authorization: Bearer TOKEN" or bare in any header.
-        string token = headers.Values.Select(v => v.StartsWith("Bearer ") ? v[7..] : v).FirstOrDefault(Game.IsToken);
+        // The game sends its token as "Authorization: Bearer TOKEN".
+        string token = headers.TryGetValue("Authorization", out string auth) && auth.StartsWith("Bearer ") && Game.IsToken(auth[7..]) ? auth[7..] : null;
         try
         {
-            JsonNode data = Game.Handle(uri.AbsolutePath[Prefix.Length..], fields, token);
+            JsonNode data = path.StartsWith(Prefix) ? Game.Handle(path[Prefix.Length..], fields, token) : throw new Refused(404, "no such path " + path);
             return (200, new JsonObject { ["code"] = 0, ["data"] = data }.ToJsonString(Plain));
         }
         catch (Exception e) when (e is Refused || e is FormatException || e is OverflowException)

@@ -112,8 +112,6 @@ namespace UnityEngine
             Settings["GetAutoRun"] = "False";
             Settings["GetGameMode"] = "";
             Settings["GetToken"] = "fcm-token";
-            Settings["GetpToken"] = "p-token";
-            Settings["GetRootCheckerResult"] = "false";
             // The partner app's login answer.
             Settings["cid"] = "cid-1001";
             Settings["cust_no"] = "cust-1001";
@@ -155,16 +153,6 @@ namespace UnityEngine
         public string GetToken()
         {
             return Setting("GetToken");
-        }
-
-        public string GetpToken()
-        {
-            return Setting("GetpToken");
-        }
-
-        public string GetRootCheckerResult()
-        {
-            return Setting("GetRootCheckerResult");
         }
 
         /// <summary>

@@ -121,10 +121,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => m_Seconds = seconds;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     /// <summary>A coroutine yielding it waits while keepWaiting is true (checked once a frame).</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -146,7 +142,7 @@ namespace UnityEngine
         {
             Frame,
             Seconds,
-            EndOfFrame,
+            Custom,
             Routine
         }
 
@@ -158,6 +154,7 @@ namespace UnityEngine
         private int m_Frame;
         private double m_Time;
         private Coroutine m_Other;
+        private CustomYieldInstruction m_Custom;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
         {
@@ -172,7 +169,7 @@ namespace UnityEngine
             m_Owner.m_Routines.Remove(this);
         }
 
-        internal bool Ready(bool endOfFrame)
+        internal bool Ready()
         {
             if (!m_Done && m_Owner.m_Destroyed)
             {
@@ -184,14 +181,14 @@ namespace UnityEngine
             }
             switch (m_Wait)
             {
-                case Wait.EndOfFrame:
-                    return endOfFrame;
                 case Wait.Seconds:
-                    return !endOfFrame && Time.s_Time >= m_Time - 1e-6;
+                    return Time.s_Time >= m_Time - 1e-6;
+                case Wait.Custom:
+                    return !m_Custom.keepWaiting;
                 case Wait.Routine:
-                    return !endOfFrame && m_Other.m_Done;
+                    return m_Other.m_Done;
                 default:
-                    return !endOfFrame;
+                    return true;
             }
         }
 
@@ -228,6 +225,12 @@ namespace UnityEngine
                 object current = top.Current;
                 m_Wait = Wait.Frame;
                 m_Frame = Time.frameCount + 1;
+                if (current is CustomYieldInstruction custom)
+                {
+                    m_Wait = Wait.Custom;
+                    m_Custom = custom;
+                    return;
+                }
                 if (current is IEnumerator nested)
                 {
                     m_Stack.Push(nested);
@@ -246,11 +249,6 @@ namespace UnityEngine
                 {
                     m_Wait = Wait.Seconds;
                     m_Time = Time.s_Time + w.m_Seconds;
-                }
-                else if (current is WaitForEndOfFrame)
-                {
-                    m_Wait = Wait.EndOfFrame;
-                    m_Frame = Time.frameCount;
                 }
                 return;
             }

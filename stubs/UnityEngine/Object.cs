@@ -103,13 +103,8 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>Copies the object (a GameObject's whole tree) at the original's world pose, without a parent.</summary>
         public static T Instantiate<T>(T original) where T : Object
-        {
-            return Clone(original, null, false, 0, Vector3.zero, Quaternion.identity);
-        }
-
-        /// <summary>placing: 0 = at the original's world pose, 1 = under parent, 2 = at position and rotation.</summary>
-        private static T Clone<T>(T original, Transform parent, bool worldStays, int placing, Vector3 position, Quaternion rotation) where T : Object
         {
             if (IsNull(original))
             {
@@ -133,26 +128,8 @@ namespace UnityEngine
                 }
             }
             copy.m_Name = source.m_Name + "(Clone)";
-            Transform from = source.transform;
-            Transform to = copy.transform;
-            if (placing == 0 || (placing == 1 && worldStays))
-            {
-                to.localPosition = from.position;
-                to.localRotation = from.rotation;
-                if (worldStays)
-                {
-                    to.localScale = from.lossyScale;
-                }
-            }
-            if (placing > 0)
-            {
-                to.SetParent(parent, worldStays);
-            }
-            if (placing == 2)
-            {
-                to.position = position;
-                to.rotation = rotation;
-            }
+            copy.transform.localPosition = source.transform.position;
+            copy.transform.localRotation = source.transform.rotation;
             Runtime.SyncTree(copy);
             return original is GameObject ? (T)(Object)copy : (T)map[original];
         }

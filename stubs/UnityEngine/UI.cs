@@ -376,38 +376,18 @@ namespace UnityEngine.UI
         public abstract void SetLayout();
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    /// <summary>Stacks the children top to bottom.</summary>
+    public class VerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField]
-        protected float m_Spacing;
-
-        protected void Stack(bool vertical)
+        public override void SetLayout()
         {
             float offset = 0f;
             foreach (RectTransform child in ActiveChildren())
             {
                 Rect rect = child.rect;
-                SetChild(child, vertical ? 0f : offset, vertical ? offset : 0f, rect.width, rect.height);
-                offset += (vertical ? rect.height : rect.width) + m_Spacing;
+                SetChild(child, 0f, offset, rect.width, rect.height);
+                offset += rect.height;
             }
-        }
-    }
-
-    /// <summary>Stacks the children top to bottom.</summary>
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        public override void SetLayout()
-        {
-            Stack(true);
-        }
-    }
-
-    /// <summary>Lines the children up left to right.</summary>
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        public override void SetLayout()
-        {
-            Stack(false);
         }
     }
 

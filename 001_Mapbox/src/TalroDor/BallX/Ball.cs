@@ -1,3 +1,4 @@
+using UnityBase.UI;
 using UnityEngine;
 
 namespace TalroDor.BallX
@@ -27,6 +28,11 @@ namespace TalroDor.BallX
 
         private void Update()
         {
+            // Stands still while a form (pause, end) is open, as the puzzle does.
+            if (UIManager._Instance.GetFormCount() > 0)
+            {
+                return;
+            }
             float remaining = speed * Time.deltaTime;
             for (int hits = 0; moving && remaining > 0 && hits < MaxHitsPerFrame; hits++)
             {

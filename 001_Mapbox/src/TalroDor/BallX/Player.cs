@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TalroDor.Utils;
+using UnityBase.UI;
 using UnityEngine;
 
 namespace TalroDor.BallX
@@ -98,7 +99,7 @@ namespace TalroDor.BallX
 
         private void InputManager_OnSwipeStarted(Vector3 m_Position)
         {
-            aiming = canShoot;
+            aiming = canShoot && UIManager._Instance.GetFormCount() == 0;
         }
 
         private void InputManager_OnSwipe(Vector3 m_Direction)
