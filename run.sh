@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Builds the game, starts the stand-in game server on a free port with a fresh certificate file, and runs the host
 # (typed commands on stdin, host arguments passed through) with its traffic sent to that server.
-# The server's own options --maintenance and --data DIR go to the server.
+# The server's own options --maintenance and --data DIR go to the server. The server keeps its state in the
+# PlayerPrefs file's name plus .server.json, so one prefs file and its server state are one phone's world.
 set -euo pipefail
 cd "$(dirname "$0")"
 host_args=()
@@ -26,7 +27,8 @@ cleanup()
     rm -f "$cert" "$log"
 }
 trap cleanup EXIT
-setsid dotnet run --project stubs/GameServer --no-build -- --port 0 --cert "$cert" ${server_args[@]+"${server_args[@]}"} </dev/null >"$log" 2>&1 &
+setsid dotnet run --project stubs/GameServer --no-build -- --port 0 --cert "$cert" \
+    --state "${UNITY_PLAYERPREFS:-playerprefs.json}.server.json" ${server_args[@]+"${server_args[@]}"} </dev/null >"$log" 2>&1 &
 server=$!
 port=
 for _ in $(seq 300); do

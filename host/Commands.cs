@@ -1,5 +1,5 @@
-// Host example: the typed commands (show, tap, key, drag, pinch, gps, heading, wait, where, quit) that stand in
-// for the player's screen and fingers. Each action is followed by one frame; tests drive the same code.
+// Host example: the typed commands (show, tap, key, drag, pinch, gps, heading, android, wait, where, quit) that stand
+// in for the player's screen and fingers, and for the Android activity's messages to the game. Each action is followed by one frame; tests drive the same code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -62,6 +62,10 @@ namespace Host
                     break;
                 case "heading":
                     StandIn.SetHeading(F(rest));
+                    Frames(1);
+                    break;
+                case "android":
+                    AndroidActivity.UnitySendMessage(a[1], rest.Substring(a[1].Length).Trim());
                     Frames(1);
                     break;
                 case "wait":
@@ -223,12 +227,58 @@ namespace Host
             {
                 sb.Append(string.Format(CultureInfo.InvariantCulture, " [RawImage uv {0:0.##} {1:0.##}]", raw.uvRect.x, raw.uvRect.y));
             }
+            // What the game's components change on screen, each only where it is not the default.
+            Graphic graphic = go.GetComponent<Graphic>();
+            if (graphic != null && graphic.color != Color.white)
+            {
+                Color32 c = graphic.color;
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " [Color #{0:X2}{1:X2}{2:X2} a {3:0.##}]", c.r, c.g, c.b, graphic.color.a));
+            }
+            Transform t = go.transform;
+            if (t.localScale != Vector3.one)
+            {
+                sb.Append(" [Scale ").Append(Numbers(t.localScale)).Append(']');
+            }
+            if (t.localRotation != Quaternion.identity)
+            {
+                sb.Append(" [Turn ").Append(Numbers(t.localEulerAngles)).Append(']');
+            }
+            // A grid's cells have the grid's cell size.
+            if (t is RectTransform rect && rect.sizeDelta.y != 100f && (t.parent == null || t.parent.GetComponent<GridLayoutGroup>() == null))
+            {
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " [Height {0:0.#}]", rect.sizeDelta.y));
+            }
+            Renderer renderer = go.GetComponent<Renderer>();
+            if (renderer != null && renderer.m_Material != null && renderer.m_Material.mainTexture != null)
+            {
+                sb.Append(" [Texture ").Append(renderer.m_Material.mainTexture.name).Append(']');
+            }
+            Animator animator = go.GetComponent<Animator>();
+            if (animator != null && animator.m_State != null && animator.m_State != animator.defaultState)
+            {
+                sb.Append(" [Animator ").Append(animator.m_State).Append(']');
+            }
+            Animation animation = go.GetComponent<Animation>();
+            foreach (KeyValuePair<string, AnimationState> clip in animation != null ? animation.m_States : new Dictionary<string, AnimationState>())
+            {
+                if (clip.Value.speed != 1f)
+                {
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, " [Animation {0} speed {1:0.###}]", clip.Key, clip.Value.speed));
+                }
+            }
             return sb.ToString();
         }
 
-        /// <summary>A finger on the object: Button, else Toggle, else the EventTrigger's PointerClick, else OnMouseDown.</summary>
+        static string Numbers(Vector3 v)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0:0.##} {1:0.##} {2:0.##}", v.x, v.y, v.z);
+        }
+
+        /// <summary>A finger on the object, after the Start of what opened in the last frame: Button, else Toggle, else
+        /// the EventTrigger's PointerClick, else OnMouseDown when it has an enabled collider.</summary>
         static void Tap(string path)
         {
+            StandIn.StartPending();
             GameObject go = Find(path);
             if (go == null || !go.activeInHierarchy)
             {
@@ -259,7 +309,7 @@ namespace Host
                 {
                     trigger.OnPointerClick(new PointerEventData(EventSystem.current));
                 }
-                else
+                else if (go.GetComponents<Collider>().Any(c => c.enabled))
                 {
                     go.SendMessage("OnMouseDown");
                 }

@@ -7,20 +7,6 @@ public class ClauseSelectTests : GameTest
     const string Clause = "UIClause/FormClause/";
     const string Select = "UISelect/FormSelectPet/";
 
-    void GuestToTerms()
-    {
-        Boot();
-        Run("wait 0.1", "tap UILogin/FormLogin/btn_GoogleLogin", "tap UILogin/FormGuestDown/btn_GuestLogin");
-        WaitFor("s_Clause");
-    }
-
-    void GuestToPetSelect()
-    {
-        GuestToTerms();
-        Run("wait 0.1", "tap " + Clause + "Item1/Toggle", "tap " + Clause + "Item2/Toggle", "tap " + Clause + "btn_OK");
-        WaitFor("s_Select");
-    }
-
     float Row()
     {
         return Commands.Find(Select + "Pet3DScroll/ObjectRoot").transform.localPosition.x;
@@ -29,7 +15,7 @@ public class ClauseSelectTests : GameTest
     [Fact]
     public void B6_NewGuestReadsAndAcceptsTheTermsAndGoesToPetSelect()
     {
-        GuestToTerms();
+        ToTerms(false);
         string shown = Run("wait 0.1", "tap " + Clause + "Item2/Button", "show");
         Assert.Contains("위치기반 서비스 이용약관 확인 및 동의", shown);
         Assert.Contains("webview: https://m.terms-portal.example:15200/notice/agreement2.html", shown);
@@ -43,7 +29,7 @@ public class ClauseSelectTests : GameTest
     [Fact]
     public void B6_OkWorksOnlyWhileBothRequiredTermsAreOn()
     {
-        GuestToTerms();
+        ToTerms(false);
         Assert.Contains("btn_OK [Button] [disabled]", Run("wait 0.1", "tap " + Clause + "Item1/Toggle", "show"));
         Assert.DoesNotContain("[disabled]", Run("tap " + Clause + "Item2/Toggle", "show"));
         Assert.Contains("btn_OK [Button] [disabled]", Run("tap " + Clause + "Item1/Toggle", "tap " + Clause + "btn_OK", "wait 1", "show"));
@@ -53,10 +39,9 @@ public class ClauseSelectTests : GameTest
     [Fact]
     public void B6_PartnerWithAPetSendsThePushChoiceAndGoesToTheMap()
     {
-        LoginTests.AccountWithPet(true, "1");
-        Boot();
-        Run("wait 0.1", "tap UILogin/FormLogin/btn_LiveMateLogin");
-        WaitFor("s_Clause");
+        FirstLaunch(true);
+        Relaunch(samePhone: false);
+        ToTerms(true);
         Run("wait 0.1", "tap " + Clause + "Item1/Toggle", "tap " + Clause + "Item2/Toggle", "tap " + Clause + "Item3/Toggle", "tap " + Clause + "btn_OK");
         WaitFor("s_Navi");
         Assert.True(GlobalData._Instance.userdata.prefAcceptTerms);
@@ -66,7 +51,7 @@ public class ClauseSelectTests : GameTest
     [Fact]
     public void B6_BackReturnsToLogin()
     {
-        GuestToTerms();
+        ToTerms(false);
         Run("wait 0.1", "tap " + Clause + "TopPanel/btn_Back");
         WaitFor("s_LogIn");
     }
@@ -74,7 +59,7 @@ public class ClauseSelectTests : GameTest
     [Fact]
     public void B7_TheDraggedStartPetIsRegisteredAndTheMapOpens()
     {
-        GuestToPetSelect();
+        ToPetSelect(false);
         string shown = Run("wait 0.1", "show");
         Assert.Contains("NameText(Clone) [TextMesh \"나비\"]", shown);
         Assert.Contains("NameText(Clone) [TextMesh \"치즈\"]", shown);
@@ -88,7 +73,7 @@ public class ClauseSelectTests : GameTest
     [Fact]
     public void B7_ReleasedRowSnapsToTheNearestPetWithinTheRow()
     {
-        GuestToPetSelect();
+        ToPetSelect(false);
         Run("drag 600 960 500 960", "wait 1");
         Assert.Equal(0, Row());
         Run("drag 900 960 0 960", "wait 1");

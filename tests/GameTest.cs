@@ -15,6 +15,8 @@ public abstract class GameTest : IDisposable
     static bool Started;
     protected readonly StringWriter Out = new StringWriter();
     readonly string Prefs = Path.GetTempFileName();
+    /// <summary>This test's user of the partner app.</summary>
+    protected readonly string Cid = "cid-" + Guid.NewGuid().ToString("N");
 
     protected GameTest()
     {
@@ -34,7 +36,14 @@ public abstract class GameTest : IDisposable
         global::Program.Maintenance = false;
         File.Delete(Prefs);
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Prefs);
+        Launch();
+    }
+
+    /// <summary>The app starts anew: a reset engine with PlayerPrefs read from their file, fresh singletons.</summary>
+    void Launch()
+    {
         StandIn.Reset();
+        AndroidActivity.Settings["cid"] = Cid;
         StandIn.Platform = RuntimePlatform.Android;
         StandIn.Out = Out;
         // Plain-class singletons (GlobalData, TNSceneManager, ...) start anew, as in a new run of the app.
@@ -49,6 +58,16 @@ public abstract class GameTest : IDisposable
             }
         }
         Scenes.RegisterAll();
+    }
+
+    /// <summary>Closes the app and launches it again on the same phone, or on a new one (no PlayerPrefs).</summary>
+    protected void Relaunch(bool samePhone = true)
+    {
+        if (!samePhone)
+        {
+            File.Delete(Prefs);
+        }
+        Launch();
     }
 
     public void Dispose()
@@ -73,6 +92,32 @@ public abstract class GameTest : IDisposable
     {
         StandIn.LoadScene("s_Load");
         WaitFor("s_LogIn");
+    }
+
+    /// <summary>A new player's first steps: partner or guest login, up to the terms.</summary>
+    protected void ToTerms(bool partner)
+    {
+        Boot();
+        Run(partner ? new[] { "wait 0.1", "tap UILogin/FormLogin/btn_LiveMateLogin" }
+            : new[] { "wait 0.1", "tap UILogin/FormLogin/btn_GoogleLogin", "tap UILogin/FormGuestDown/btn_GuestLogin" });
+        WaitFor("s_Clause");
+    }
+
+    /// <summary>Then both required terms, up to the pet choice.</summary>
+    protected void ToPetSelect(bool partner)
+    {
+        ToTerms(partner);
+        Run("wait 0.1", "tap UIClause/FormClause/Item1/Toggle", "tap UIClause/FormClause/Item2/Toggle", "tap UIClause/FormClause/btn_OK");
+        WaitFor("s_Select");
+    }
+
+    /// <summary>A player's whole first launch, with the first start pet, up to the map; then the app is launched again.</summary>
+    protected void FirstLaunch(bool partner)
+    {
+        ToPetSelect(partner);
+        Run("tap UISelect/FormSelectPet/btn_Select");
+        WaitFor("s_Navi");
+        Relaunch();
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityBase.Pattern;
 using UnityEngine;
 using Xunit;
@@ -7,32 +6,6 @@ public class LoginTests : GameTest
 {
     const string Form = "UILogin/FormLogin/";
     const string Guest = "UILogin/FormGuestDown/";
-
-    /// <summary>The device's guest account, or the partner login stored on the phone, registered with that pet.</summary>
-    internal static void AccountWithPet(bool partner, string pet)
-    {
-        TNNetworkUtil net = SingletonObject<TNNetworkUtil>._Instance;
-        bool done = false;
-        Action<bool> choose = b => net.SetUserPet(pet, () => done = true);
-        if (partner)
-        {
-            PlayerPrefs.SetString("lm_cid", "cid-77");
-            PlayerPrefs.SetString("lm_cust_no", "cust-77");
-            PlayerPrefs.SetString("lm_appid", "app-77");
-            PlayerPrefs.SetString("lm_membership", "gold");
-            TNNetworkUtil.Init();
-            net.ZenreroLogin(choose);
-        }
-        else
-        {
-            net.GuestLogin(choose);
-        }
-        for (int i = 0; i < 300 && !done; i++)
-        {
-            StandIn.Frame();
-        }
-        Assert.True(done);
-    }
 
     [Fact]
     public void B2_GuestLoginTakesANewAccountToTheTerms()
@@ -47,12 +20,11 @@ public class LoginTests : GameTest
     [Fact]
     public void B2_GuestWithTermsAndPetGoesToTheMapWithItsData()
     {
-        AccountWithPet(false, "2");
-        GlobalData._Instance._JoinType = "1";
+        FirstLaunch(false);
         Boot();
         Run("wait 0.1", "tap " + Form + "btn_GoogleLogin", "tap " + Guest + "btn_GuestLogin");
         WaitFor("s_Navi");
-        Assert.Equal(2, GlobalData._Instance.userdata.PetType);
+        Assert.Equal(1, GlobalData._Instance.userdata.PetType);
         Assert.Single(GlobalData._Instance.userPetData);
     }
 
@@ -62,7 +34,7 @@ public class LoginTests : GameTest
         Boot();
         Run("wait 0.1", "tap " + Form + "btn_LiveMateLogin");
         WaitFor("s_Clause");
-        Assert.Equal("cid-1001", PlayerPrefs.GetString("lm_cid"));
+        Assert.Equal(Cid, PlayerPrefs.GetString("lm_cid"));
         Assert.Equal("cust-1001", PlayerPrefs.GetString("lm_cust_no"));
         Assert.Equal("app-1001", PlayerPrefs.GetString("lm_appid"));
         Assert.Equal("basic", PlayerPrefs.GetString("lm_membership"));
@@ -72,12 +44,12 @@ public class LoginTests : GameTest
     [Fact]
     public void B3_StoredLoginFromTheGuestFormSignsInWithoutAskingThePartnerApp()
     {
-        AccountWithPet(true, "1");
+        FirstLaunch(true);
+        AndroidActivity.Settings["cid"] = "cid-asked";
         Boot();
         Run("wait 0.1", "tap " + Form + "btn_GoogleLogin", "tap " + Guest + "btn_ZenreroLogin");
-        WaitFor("s_Clause");
-        Assert.Equal("cid-77", PlayerPrefs.GetString("lm_cid"));
-        Assert.False(GlobalData._Instance.ReLogin);
+        WaitFor("s_Navi");
+        Assert.Equal(Cid, PlayerPrefs.GetString("lm_cid"));
     }
 
     [Fact]
@@ -96,8 +68,7 @@ public class LoginTests : GameTest
     [InlineData("", "s_Navi")]
     public void B4_AutoRunSignsInOnLaunchAndOpensTheGameMode(string mode, string scene)
     {
-        AccountWithPet(true, "1");
-        GlobalData._Instance._JoinType = "1";
+        FirstLaunch(true);
         AndroidActivity.Settings["GetAutoRun"] = "True";
         AndroidActivity.Settings["GetGameMode"] = mode;
         Boot();

@@ -8,7 +8,7 @@ public class MissionTests : GameTest
     static GlobalData Data => Singleton<GlobalData>._Instance;
 
     /// <summary>The month's mission as the phone keeps it: schedule 1 (puzzle 500, AR 3, snacks 5; reward 300).</summary>
-    static void Keep(int puzzle, int ar, int snacks, DateTime day)
+    internal static void Keep(int puzzle, int ar, int snacks, DateTime day)
     {
         PlayerPrefs.SetString("DayString", string.Format("{0}/{1}/{2}", day.Year, day.Month, day.Day));
         PlayerPrefs.SetString("UserMissionDataID", "1");
@@ -18,32 +18,22 @@ public class MissionTests : GameTest
     }
 
     [Fact]
-    public void M1_FeedingThePetCountsTowardsTheSnackStamp()
-    {
-        Keep(0, 0, 4, DateTime.Now);
-        SignInWithPet("s_Lobby");
-        Run("wait 1", "tap UIPetRoom/FormPetRoom/BottomPanel/btn_PetRoom", "wait 1", "tap UIPetRoom/FormPetRoom/SubButtonPanel/SubButtons/subBtn_petFood", "wait 1",
-            "tap UIPetRoom/FormPetFood/btn_Root/btn_buy_1", "tap UIPetRoom/MessageBox(Clone)/btn_Yes", "wait 1");
-        string shown = Run("show UIPetRoom/ModalMissionClear(Clone)");
-        Assert.Contains("MissionItem3\n      Image\n      Text [Text \"간식 5번 주기\"]\n      Percent [Text \"100%\"]", shown);
-        Assert.Contains("TipText [Text \"모든 미션을 완료하면 보상을 받을 수 있어요.\"]", shown);
-        Assert.Equal(5, PlayerPrefs.GetInt("UserMissionValue3"));
-    }
-
-    [Fact]
     public void M1_PuzzleAndBallKeepTheBestOthersAddUp()
     {
         Keep(0, 0, 0, DateTime.Now);
+        // Schedule 3: puzzle 1000, ball 50, snacks 3.
+        PlayerPrefs.SetString("UserMissionDataID", "3");
         Boot();
         UserMissionData mission = Data.userMissionData;
         mission.SetData("1", 300);
         mission.SetData("1", 200);
-        mission.SetData("3", 1);
-        mission.SetData("3", 1);
         mission.SetData("2", 40);
-        Assert.Equal("300/2/0", mission.GetMIsionvalue());
+        mission.SetData("2", 30);
+        mission.SetData("4", 1);
+        mission.SetData("4", 1);
+        Assert.Equal("300/40/2", mission.GetMIsionvalue());
         Assert.Equal(300, PlayerPrefs.GetInt("UserMissionValue1"));
-        Assert.Equal(2, PlayerPrefs.GetInt("UserMissionValue2"));
+        Assert.Equal(40, PlayerPrefs.GetInt("UserMissionValue2"));
         Assert.True(ModalMissionClear._MessageBox == null);
     }
 

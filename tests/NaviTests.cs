@@ -241,6 +241,7 @@ public class NaviTests : GameTest
         Assert.DoesNotContain("퀘스트완료", shown);
         Assert.DoesNotContain("동네 한 바퀴 퀘스트", shown);
         Assert.Contains("축제 탐방 퀘스트", shown);
+        Assert.Contains("ResultImage [Image Point]", shown);
     }
 
     [Fact]
@@ -283,6 +284,7 @@ public class NaviTests : GameTest
         Assert.True(Find("Player/ARCamera").activeSelf);
         Assert.True(Find(Marker(2) + "/Label3D(Clone)").activeSelf);
         Assert.False(Find(Marker(2) + "/Marker").activeSelf);
+        Assert.DoesNotContain("NaviCommentPanel", Run("tap " + Marker(0), "show"));
         Assert.Contains("webview: https://m.shop.example/", Run("tap " + Marker(2) + "/Label3D(Clone)"));
         Run("tap UINavi/FormARInfo/TopPanel/Back", "tap UINavi/FormNaviBase/ViewToggle", "wait 0.5");
         Assert.True(pet.gameObject.activeSelf);

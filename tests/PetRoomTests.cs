@@ -116,8 +116,9 @@ public class PetRoomTests : GameTest
     }
 
     [Fact]
-    public void P3_SnackFeedsThePetWhoEatsAndSpeaks()
+    public void P3_SnackFeedsThePetWhoEatsAndSpeaksAndCountsTowardsTheSnackStamp()
     {
+        MissionTests.Keep(0, 0, 0, DateTime.Now);
         EnterRoom();
         Assert.Contains("Text [Text \"나비\"]", Menu("subBtn_petFood"));
         Assert.Contains("간식을 사주시겠어요?", Run("tap UIPetRoom/FormPetFood/btn_Root/btn_buy_2", "show"));
@@ -126,6 +127,7 @@ public class PetRoomTests : GameTest
         Assert.Contains("Price [Text \"980\"]", shown);
         Assert.Contains("FeelSlider [Slider 70]", shown);
         Assert.True(PetControll._Instance.IsPlayAnimation("eat"));
+        Assert.Equal(1, PlayerPrefs.GetInt("UserMissionValue3"));
     }
 
     [Fact]

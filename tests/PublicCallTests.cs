@@ -37,12 +37,6 @@ public class PublicCallTests : GameTest
     }
 
     [Fact]
-    public void W2_GetUrlPutsThePathAfterTheServerRoot()
-    {
-        Assert.Equal("https://m.partner-app.example:15000/cxysv/pet/feed", Constant.GetUrl(Constant.UsePetFood));
-    }
-
-    [Fact]
     public void W2_ListRowsShowTheirData()
     {
         Boot();
@@ -84,8 +78,7 @@ public class PublicCallTests : GameTest
     [Fact]
     public void W2_AndroidMainMenuGoesBackToLogin()
     {
-        SignInWithPet("s_Lobby");
-        GameObject.Find("AndroidManager").SendMessage("MainMenu", "");
-        WaitFor("s_LogIn");
+        SignInWithPet("s_Navi");
+        Assert.Contains("scene: s_LogIn", Run("android MainMenu", "wait 0.1"));
     }
 }

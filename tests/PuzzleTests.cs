@@ -143,6 +143,17 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
+    public void G1_PauseStopsTheClockAndResumeCountsOn()
+    {
+        StartGame();
+        Until(() => Text("UIGame/GameStatePanel/Time") == "19");
+        Run("tap UIGame/GameStatePanel/btn_Pause", "wait 3");
+        Assert.Equal("19", Text("UIGame/GameStatePanel/Time"));
+        Run("tap UIGame/PausePanel/btn_Resume", "wait 1.5");
+        Assert.Equal("18", Text("UIGame/GameStatePanel/Time"));
+    }
+
+    [Fact]
     public void G3_ArRoundClearPaysTheMarkerRewardAndCoolsItDown()
     {
         string no = StartArRound();

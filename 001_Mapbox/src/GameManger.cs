@@ -463,6 +463,10 @@ public class GameManger : MonoBehaviour
             if (TimeStop)
                 break;
 
+            // A second that ends while a form (pause or end panel) is open is not counted.
+            if (UnityBase.UI.UIManager._Instance.GetFormCount() > 0)
+                continue;
+
             TimeValue++;
 
             On_TimeChange?.Invoke(LimitTime - TimeValue);

@@ -63,7 +63,7 @@ public class QuestItem : MonoBehaviour {
         // C 쿠폰 , 나머지 포인트
         string type = (m_json.GetField("questCmpltRwrdTyp").str == "C") ?"Coupon":"Point";
         
-        img_reward.sprite = ResourceManager._Instance.Load<Sprite>("Game","Coupon");
+        img_reward.sprite = ResourceManager._Instance.Load<Sprite>("Game",type);
 
 
         bool State = true;

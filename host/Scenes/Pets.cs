@@ -33,11 +33,11 @@ namespace Host
             return root;
         }
 
-        /// <summary>The object that shows the user's pet: PetControll loads the model under it and makes the
-        /// CatEyeAnimation beside it blink once the face is set.</summary>
+        /// <summary>The object that shows the user's pet, tapped through its collider: PetControll loads the model
+        /// under it and makes the CatEyeAnimation beside it blink once the face is set.</summary>
         public static PetControll Controll(GameObject parent, string name = "Pet")
         {
-            GameObject pet = Ui.Add(parent, name, typeof(PetControll), typeof(CatEyeAnimation));
+            GameObject pet = Ui.Add(parent, name, typeof(PetControll), typeof(CatEyeAnimation), typeof(BoxCollider));
             pet.GetComponent<CatEyeAnimation>().enabled = false;
             return pet.GetComponent<PetControll>();
         }

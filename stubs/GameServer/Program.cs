@@ -1,7 +1,8 @@
 // Stand-in for the game's server (Constant.RootUrl) and its server-state page: an HTTP proxy on 127.0.0.1 that
 // answers every request itself. Plain requests are answered directly; CONNECT is answered inside TLS with a
-// certificate made at start. Nothing is forwarded anywhere. State is in memory; prices and rewards come from the
-// game's XML tables, markers, board events and quests from markers.json.
+// certificate made at start. Nothing is forwarded anywhere. State is in memory, and with --state FILE it is loaded
+// from FILE at start and written back after each change; prices and rewards come from the game's XML tables,
+// markers, board events and quests from markers.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,7 +39,7 @@ public static class Program
     public static int Start(string[] args)
     {
         int port = 0;
-        string certFile = null, dataDir = null;
+        string certFile = null, dataDir = null, stateFile = null;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -46,11 +47,12 @@ public static class Program
                 case "--port": port = int.Parse(args[++i]); break;
                 case "--cert": certFile = args[++i]; break;
                 case "--data": dataDir = args[++i]; break;
+                case "--state": stateFile = args[++i]; break;
                 case "--maintenance": Maintenance = true; break;
                 default: throw new ArgumentException("unknown option " + args[i]);
             }
         }
-        Game.Load(dataDir ?? FindXmlDir(), Path.Combine(AppContext.BaseDirectory, "markers.json"));
+        Game.Load(dataDir ?? FindXmlDir(), Path.Combine(AppContext.BaseDirectory, "markers.json"), stateFile);
         Cert = MakeCertificate();
         if (certFile != null)
         {
@@ -219,6 +221,10 @@ public static class Program
             int code = (e as Refused)?.Code ?? 1;
             return (code == 404 ? 404 : 200, new JsonObject { ["code"] = code, ["data"] = null, ["message"] = e.Message }.ToJsonString(Plain));
         }
+        finally
+        {
+            Game.Save();
+        }
     }
 
     static string Unescape(string s)
@@ -244,22 +250,29 @@ sealed class Account
     public HashSet<string> QuestsDone = new HashSet<string>();
 }
 
+/// <summary>Everything the server holds about its players; the --state file keeps it between runs.</summary>
+sealed class World
+{
+    public List<Account> Accounts = new List<Account>();
+    public Dictionary<string, int> Tokens = new Dictionary<string, int>();
+    public Dictionary<string, string> Devices = new Dictionary<string, string>();
+    public List<(double Lat, double Lng)> Anchors = new List<(double, double)>();
+    public int NextId = 1;
+}
+
 /// <summary>The rules of the game's calls, one case per path; every call runs under one lock.</summary>
 static class Game
 {
     static readonly object Gate = new object();
-    static readonly List<Account> Accounts = new List<Account>();
-    static readonly Dictionary<string, Account> Tokens = new Dictionary<string, Account>();
-    static readonly Dictionary<string, string> Devices = new Dictionary<string, string>();
-    static readonly List<(double Lat, double Lng)> Anchors = new List<(double, double)>();
-    static readonly Dictionary<string, (JsonNode Data, int Index)> Placed = new Dictionary<string, (JsonNode, int)>();
+    static readonly JsonSerializerOptions Fields = new JsonSerializerOptions { IncludeFields = true };
+    static World W = new World();
+    static string StateFile, Saved;
     static Dictionary<string, XElement> Items, Missions;
     static List<(int Lv, int Exp)> Levels;
     static List<int> PetTypes, PresentPets;
     static JsonNode Data;
-    static int NextId = 1;
 
-    public static void Load(string xmlDir, string dataFile)
+    public static void Load(string xmlDir, string dataFile, string stateFile)
     {
         IEnumerable<XElement> Rows(string name) => XDocument.Load(Path.Combine(xmlDir, name + ".xml")).Root.Elements();
         Items = Rows("Items").ToDictionary(e => (string)e.Attribute("ID"));
@@ -268,13 +281,33 @@ static class Game
         PetTypes = Rows("Pet").Select(e => (int)e.Attribute("Type")).ToList();
         PresentPets = Rows("Pet").Where(e => (bool)e.Attribute("LevelUpPresent")).Select(e => (int)e.Attribute("Type")).ToList();
         Data = JsonNode.Parse(File.ReadAllText(dataFile));
+        StateFile = stateFile;
+        if (File.Exists(stateFile))
+        {
+            Saved = File.ReadAllText(stateFile);
+            W = JsonSerializer.Deserialize<World>(Saved, Fields);
+        }
+    }
+
+    /// <summary>Writes the state to the --state file when it has changed.</summary>
+    public static void Save()
+    {
+        lock (Gate)
+        {
+            string json = StateFile == null ? null : JsonSerializer.Serialize(W, Fields);
+            if (json != Saved)
+            {
+                File.WriteAllText(StateFile, json);
+                Saved = json;
+            }
+        }
     }
 
     public static bool IsToken(string value)
     {
         lock (Gate)
         {
-            return Tokens.ContainsKey(value);
+            return W.Tokens.ContainsKey(value);
         }
     }
 
@@ -283,17 +316,17 @@ static class Game
         lock (Gate)
         {
             string F(string name) => f.TryGetValue(name, out string v) ? v : throw new Refused(1, "missing field " + name);
-            Account me = token == null ? null : Tokens[token];
+            Account me = token == null ? null : W.Accounts.Find(a => a.Id == W.Tokens[token]);
             Account Me() => me ?? throw new Refused(2, "not signed in");
             switch (path)
             {
                 case "/auth/dev":
-                    Devices[F("deviceId")] = f.GetValueOrDefault("pushToken", "");
+                    W.Devices[F("deviceId")] = f.GetValueOrDefault("pushToken", "");
                     return null;
                 case "/auth/signin/guest":
-                    return SignIn(Accounts.Find(a => a.Type == 0 && a.Device == F("deviceId")) ?? NewAccount(0, F("deviceId"), null));
+                    return SignIn(W.Accounts.Find(a => a.Type == 0 && a.Device == F("deviceId")) ?? NewAccount(0, F("deviceId"), null));
                 case "/auth/signin/zenrero":
-                    return SignIn(Accounts.Find(a => a.Type == 1 && a.Cid == F("cid")) ?? NewAccount(1, F("deviceId"), F("cid")));
+                    return SignIn(W.Accounts.Find(a => a.Type == 1 && a.Cid == F("cid")) ?? NewAccount(1, F("deviceId"), F("cid")));
                 case "/user/info/me":
                     return UserInfo(Me());
                 case "/user/pref/terms":
@@ -392,16 +425,16 @@ static class Game
 
     static Account NewAccount(int type, string device, string cid)
     {
-        var a = new Account { Id = NextId++, Type = type, Device = device, Cid = cid };
+        var a = new Account { Id = W.NextId++, Type = type, Device = device, Cid = cid };
         a.Name = type == 0 ? "guest" + a.Id : "member" + a.Id;
-        Accounts.Add(a);
+        W.Accounts.Add(a);
         return a;
     }
 
     static JsonNode SignIn(Account a)
     {
         string token = Guid.NewGuid().ToString("N");
-        Tokens[token] = a;
+        W.Tokens[token] = a.Id;
         return new JsonObject { ["token"] = token, ["newUser"] = a.Pets.Count == 0 };
     }
 
@@ -441,7 +474,7 @@ static class Game
     {
         if (!a.Pets.Any(p => (string)p["type"] == type.ToString()))
         {
-            a.Pets.Add(new JsonObject { ["id"] = (NextId++).ToString(), ["type"] = type.ToString(), ["selected"] = false });
+            a.Pets.Add(new JsonObject { ["id"] = (W.NextId++).ToString(), ["type"] = type.ToString(), ["selected"] = false });
         }
     }
 
@@ -453,7 +486,7 @@ static class Game
             throw new Refused(1, "cannot buy " + itemId);
         }
         a.Coin -= (int)item.Attribute("Price");
-        a.Items.Add(new JsonObject { ["id"] = (NextId++).ToString(), ["itemId"] = itemId, ["type"] = (int)item.Attribute("Type"), ["equipOrPlace"] = false });
+        a.Items.Add(new JsonObject { ["id"] = (W.NextId++).ToString(), ["itemId"] = itemId, ["type"] = (int)item.Attribute("Type"), ["equipOrPlace"] = false });
         a.Exp += (int)item.Attribute("Exp");
         for (int lv = Levels.Where(l => l.Exp <= a.Exp).Max(l => l.Lv); a.Lv < lv; a.Lv++)
         {
@@ -482,7 +515,7 @@ static class Game
     /// <summary>Top 20 by best score, then the player's own row (rnk -1 without a score).</summary>
     static JsonNode Ranking(Account me, string game)
     {
-        List<Account> ranked = Accounts.Where(a => a.Best.ContainsKey(game)).OrderByDescending(a => a.Best[game]).ThenBy(a => a.Id).ToList();
+        List<Account> ranked = W.Accounts.Where(a => a.Best.ContainsKey(game)).OrderByDescending(a => a.Best[game]).ThenBy(a => a.Id).ToList();
         JsonNode Row(int rank, Account a, bool mine) => new JsonObject
         {
             ["rnk"] = rank, ["nm"] = a.Name, ["tot"] = a.Best.GetValueOrDefault(game), ["me"] = mine,
@@ -493,9 +526,12 @@ static class Game
         return rows;
     }
 
+    /// <summary>The data row of marker no (anchor number x 100 + row number) and its index.</summary>
     static (JsonNode Data, int Index) Marker(string no)
     {
-        return Placed.TryGetValue(no, out var marker) ? marker : throw new Refused(1, "unknown marker " + no);
+        JsonArray rows = Data["markers"].AsArray();
+        int n = int.TryParse(no, out int v) ? v : 0, k = n / 100 - 1, i = n % 100 - 1;
+        return k >= 0 && k < W.Anchors.Count && i >= 0 && i < rows.Count ? (rows[i], i) : throw new Refused(1, "unknown marker " + no);
     }
 
     /// <summary>
@@ -505,21 +541,20 @@ static class Game
     /// </summary>
     static JsonNode Markers(double lat, double lng)
     {
-        int k = Anchors.FindIndex(p => Metres(p.Lat, p.Lng, lat, lng) < 500);
+        int k = W.Anchors.FindIndex(p => Metres(p.Lat, p.Lng, lat, lng) < 500);
         if (k < 0)
         {
-            Anchors.Add((lat, lng));
-            k = Anchors.Count - 1;
+            W.Anchors.Add((lat, lng));
+            k = W.Anchors.Count - 1;
         }
         var list = new JsonArray();
         JsonArray rows = Data["markers"].AsArray();
         for (int i = 0; i < rows.Count; i++)
         {
             JsonNode row = rows[i];
-            double mLat = Anchors[k].Lat + (double)row["dn"] / 111320;
-            double mLng = Anchors[k].Lng + (double)row["de"] / (111320 * Math.Cos(Anchors[k].Lat * Math.PI / 180));
+            double mLat = W.Anchors[k].Lat + (double)row["dn"] / 111320;
+            double mLng = W.Anchors[k].Lng + (double)row["de"] / (111320 * Math.Cos(W.Anchors[k].Lat * Math.PI / 180));
             int number = (k + 1) * 100 + i + 1;
-            Placed[number.ToString()] = (row, i);
             list.Add(new JsonObject
             {
                 ["id"] = number, ["no"] = number.ToString(), ["typ"] = row["typ"].DeepClone(), ["idnfr"] = row["idnfr"]?.DeepClone(),
@@ -576,17 +611,23 @@ static class Game
         {
             ["type"] = (int)result["typ"], ["dst"] = 0, ["markerName"] = name, ["title"] = name, ["amount"] = amount, ["name"] = prize, ["time"] = time,
         });
+        Notice(a, name + " 미션 보상", result);
+        result["regen"] = DateTime.Now.AddMinutes(30).ToString("yyyy-MM-dd HH:mm:ss");
+        return result;
+    }
+
+    /// <summary>Holds the reward's notice until the next poll.</summary>
+    static void Notice(Account a, string title, JsonNode result)
+    {
         a.Notices.Add(new JsonObject
         {
             ["cate"] = 1, ["type"] = "AR",
             ["detail"] = new JsonObject
             {
-                ["typ"] = (int)result["typ"], ["evt"] = new JsonObject { ["tit"] = name + " 미션 보상" }, ["amt"] = result["amt"].DeepClone(),
+                ["typ"] = (int)result["typ"], ["evt"] = new JsonObject { ["tit"] = title }, ["amt"] = result["amt"]?.DeepClone(),
                 ["cp"] = result["cp"]?.DeepClone(), ["pt"] = result["pt"]?.DeepClone(),
             },
         });
-        result["regen"] = DateTime.Now.AddMinutes(30).ToString("yyyy-MM-dd HH:mm:ss");
-        return result;
     }
 
     static JsonNode Quests(Account a)
@@ -607,7 +648,7 @@ static class Game
         return list;
     }
 
-    /// <summary>Needs every quest marker cleared; pays the coupon or points and logs it in the diary.</summary>
+    /// <summary>Needs every quest marker cleared; pays the coupon or points and logs it in the diary and the notices.</summary>
     static JsonNode ClearQuest(Account a, string evtNo)
     {
         JsonNode q = Data["quests"].AsArray().FirstOrDefault(x => (string)x["evtNo"] == evtNo);
@@ -624,11 +665,13 @@ static class Game
             ["type"] = coupon ? 1 : 2, ["dst"] = 1, ["markerName"] = "", ["title"] = q["evtMessage"].DeepClone(), ["amount"] = amount,
             ["name"] = q["questCmpltRwrdNm"].DeepClone(), ["time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm"),
         });
-        return new JsonArray(new JsonObject
+        var result = new JsonObject
         {
             ["typ"] = coupon ? 1 : 2,
             ["cp"] = coupon ? new JsonObject { ["prdctName"] = q["questCmpltRwrdNm"].DeepClone() } : null,
             ["pt"] = coupon ? null : new JsonObject { ["pntrAmt"] = amount },
-        });
+        };
+        Notice(a, (string)q["evtMessage"], result);
+        return new JsonArray(result);
     }
 }

@@ -161,14 +161,19 @@ namespace UnityEngine
         /// </summary>
         public void AccessTokenZenreroMate(string gameID)
         {
-            string answer = string.Format("cid={0}&cust_no={1}&appid={2}&membership={3}",
-                Setting("cid"), Setting("cust_no"), Setting("appid"), Setting("membership"));
+            UnitySendMessage("AccessOK", string.Format("cid={0}&cust_no={1}&appid={2}&membership={3}",
+                Setting("cid"), Setting("cust_no"), Setting("appid"), Setting("membership")));
+        }
+
+        /// <summary>The activity calls the game: UnitySendMessage("AndroidManager", methodName, arg), on the next frame.</summary>
+        public static void UnitySendMessage(string methodName, string arg)
+        {
             StandIn.Post(() =>
             {
                 GameObject receiver = GameObject.Find("AndroidManager");
                 if (receiver != null)
                 {
-                    receiver.SendMessage("AccessOK", answer);
+                    receiver.SendMessage(methodName, arg);
                 }
                 else
                 {

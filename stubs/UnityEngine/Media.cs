@@ -129,7 +129,7 @@ namespace UnityEngine
         public string defaultState = "Idle";
         public List<string> loopingStates = new List<string>();
 
-        private string m_State;
+        internal string m_State;
         private float m_StateStart;
         private readonly Dictionary<string, int> m_Ints = new Dictionary<string, int>();
 
@@ -175,7 +175,7 @@ namespace UnityEngine
         [SerializeField]
         private List<string> m_ClipNames = new List<string>();
 
-        private readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        internal readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -288,7 +288,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField]
-        private Material m_Material;
+        internal Material m_Material;
 
         private bool m_Owned;
 
