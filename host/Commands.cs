@@ -1,5 +1,6 @@
 // Host example: the typed commands (show, tap, key, drag, pinch, gps, heading, android, wait, where, quit) that stand
-// in for the player's screen and fingers, and for the Android activity's messages to the game. Each action is followed by one frame; tests drive the same code.
+// in for the player's screen and fingers, and for the Android activity's messages to the game. Each action is
+// followed by one frame; tests drive the same code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -259,9 +260,9 @@ namespace Host
                 sb.Append(" [Animator ").Append(animator.m_State).Append(']');
             }
             Animation animation = go.GetComponent<Animation>();
-            foreach (KeyValuePair<string, AnimationState> clip in animation != null ? animation.m_States : new Dictionary<string, AnimationState>())
+            if (animation != null)
             {
-                if (clip.Value.speed != 1f)
+                foreach (KeyValuePair<string, AnimationState> clip in animation.m_States.Where(s => s.Value.speed != 1f))
                 {
                     sb.Append(string.Format(CultureInfo.InvariantCulture, " [Animation {0} speed {1:0.###}]", clip.Key, clip.Value.speed));
                 }
