@@ -27,6 +27,17 @@ public class BootTests : GameTest
     }
 
     [Fact]
+    public void B1_AFailedStateCheckGoesOnToLogin()
+    {
+        string proxy = System.Environment.GetEnvironmentVariable("HTTP_PROXY");
+        System.Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:1");
+        StandIn.LoadScene("s_Load");
+        StandIn.RunFrames(1);
+        System.Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
+        WaitFor("s_LogIn");
+    }
+
+    [Fact]
     public void RefusedCallOpensTheNetworkBoxAndOkSendsItAgain()
     {
         Boot();

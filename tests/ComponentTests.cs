@@ -72,6 +72,7 @@ public class ComponentTests : GameTest
         Image hint = Find("UIAR/ARGameClearPanel/ResultPanel/TouchHint").GetComponent<Image>();
         List<string> alpha = Over(1, () => hint.color.a);
         Assert.True(alpha.Count > 20 && alpha.Contains("0.5"));
+        Assert.Equal(1f, hint.color.r);
     }
 
     [Fact]

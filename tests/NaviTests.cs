@@ -62,9 +62,14 @@ public class NaviTests : GameTest
         Assert.Null(Find(Marker(4) + "/Label3D(Clone)"));
         Vector3 player = Find("Player").transform.position, shop = Find(Marker(0)).transform.position;
         Assert.True(shop.z > player.z && shop.x > player.x);
+        string[] first = Markers();
         Run("gps 37.5818 126.9725", "wait 1");
-        Assert.NotNull(Find(Marker(15)));
+        Assert.Equal(first.Length, Markers().Length);
+        Assert.Empty(first.Intersect(Markers()));
     }
+
+    /// <summary>The numbers of the active map markers.</summary>
+    static string[] Markers() => Object.FindObjectsOfType<MapBoxMarker>().Where(m => !(m is PlayerMarker) && m.gameObject.activeSelf).Select(m => m.GetMarkerNo).ToArray();
 
     [Fact]
     public void N1_GpsOffAsksThenQuits()
@@ -83,9 +88,12 @@ public class NaviTests : GameTest
         Assert.Contains("TitleText [Text \"샘플마트 중앙점\"]", shown);
         Assert.Contains("미션보상: 아이스 아메리카노 교환권", shown);
         Assert.Contains("DistanceText [Text \"72m\"]", shown);
+        int answers = 0;
+        Find("UINavi/NaviCommentPanel").GetComponent<FormNaviCommentPanel>().On_Click_Btn_Comment += (state, data) => answers++;
         Run("tap UINavi/NaviCommentPanel/Space/noButton");
         Assert.False(Find("UINavi/NaviCommentPanel").activeSelf);
         Run("tap " + Marker(0), "wait 1", "tap UINavi/NaviCommentPanel/Space/yesButton");
+        Assert.Equal(2, answers);
         Assert.True(Find("UINavi/FormNaviGuest").activeSelf);
         Run("tap UINavi/FormNaviGuest/btn_Next");
         WaitFor("s_ARGame");

@@ -168,6 +168,16 @@ public class PetRoomTests : GameTest
     }
 
     [Fact]
+    public void P5_PastTheLastUnlockLevelUnownedPetsShowNoLevel()
+    {
+        EnterRoom();
+        Data.userdata.LV = 10;
+        string pets = Menu("subBtn_petChange");
+        Assert.Contains("Name [TextMesh \"호두\"]", pets);
+        Assert.DoesNotContain("LV 획득 가능", pets);
+    }
+
+    [Fact]
     public void P5_ChoosingAnOwnedPetShowsItInTheRoom()
     {
         EnterRoom();

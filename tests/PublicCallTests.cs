@@ -12,6 +12,7 @@ public class PublicCallTests : GameTest
         GpsManager gps = SingletonObject<GpsManager>._Instance;
         Assert.InRange(gps.distance(37.5, 127.0, 37.51, 127.0), 1105, 1115);
         Assert.InRange(gps.distance(37.5, 127.0, 37.5, 127.01), 875, 890);
+        Assert.InRange(gps.distance(37.5, 127.0, 40.7, -74.0), 11.07e6, 11.1e6);
         Assert.Equal(0, gps.distance(37.5, 127.0, 37.5, 127.0));
     }
 

@@ -26,9 +26,16 @@ public class Face : Singleton<Face>
         Debug.Log("dkdkdk2");
         if (!FB.IsInitialized)
         {
-            // When the SDK is not initialized, this asks for login instead of sharing, so the
-            // first tap shares nothing.
-            FBlogin();
+            // When the SDK is not initialized yet, it is initialized first and the link is shared
+            // once that has finished.
+            FB.Init(() =>
+            {
+                OnInitComplete();
+                if (FB.IsInitialized)
+                {
+                    Share();
+                }
+            });
         }
         else
         {

@@ -138,6 +138,7 @@ public class FormClear : FormBase
                 ClearPanel.SetActive(true);
                 ClearPanel.transform.Find("Ribbon").Find("Text").GetComponent<Text>().text = "미션성공";
                 FailPanel.SetActive(false);
+                ScorePanel.SetActive(false);
                 ResultPanel.gameObject.SetActive(true);
                 btn_Retry.gameObject.SetActive(false);
                 btn_Exit.gameObject.SetActive(false);
@@ -149,6 +150,7 @@ public class FormClear : FormBase
             case ClearStyle.ARFAIL:
                 ClearPanel.SetActive(false);
                 FailPanel.SetActive(true);
+                ScorePanel.SetActive(false);
                 ResultPanel.gameObject.SetActive(false);
                 btn_Retry.gameObject.SetActive(true);
                 btn_Exit.gameObject.SetActive(true);

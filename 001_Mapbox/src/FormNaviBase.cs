@@ -339,9 +339,9 @@ public class FormNaviBase : FormBase
             On_CompasChange(value);
         });
 
-        // Forwards the menu's open-state event straight to OnSubButton's current value. Handlers
-        // added later through On_Open_Menu_State replace OnSubButton and are not seen by the menu.
-        btn_Ex_Menu.On_Open_SubBUtton += OnSubButton;
+        // Forwards the menu's open-state event to OnSubButton as it is when the menu raises it, so
+        // handlers added later through On_Open_Menu_State are called too.
+        btn_Ex_Menu.On_Open_SubBUtton += (bool state) => { OnSubButton(state); };
 
         SetPetText();
     }

@@ -104,8 +104,13 @@ public class FormNaviCommentPanel : FormBase
 
         btn_Event = transform.Find("btnEvent").GetComponent<Button>();
 
-        // Listeners are added on every call, and SetText calls Init each time, so repeated SetText
-        // calls stack handlers and one click fires several times.
+        // SetText calls Init each time, so the listeners are added on the first call only.
+        if (InitState)
+        {
+            return;
+        }
+        InitState = true;
+
         btn_Yes.onClick.AddListener(() =>
             {
                 On_ButtonClick(true);

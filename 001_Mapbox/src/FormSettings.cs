@@ -39,11 +39,9 @@ public class FormSettings : FormBase
 
     public override void Init()
     {
-        // InitState is set to false inside this block, so the guard never trips and every Init
-        // call repeats the setup and subscriptions.
         if (!InitState)
         {
-            InitState = false;
+            InitState = true;
             MovePanel = transform.Find ("MovingPanel").GetComponent<UIPanelMoveAnimation> ();
             MovePanel.On_AnimationMove += MovePanel_On_AnimationMove;
 

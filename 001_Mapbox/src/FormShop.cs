@@ -67,7 +67,7 @@ public class FormShop : FormBase
 
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
         Singleton<GlobalData>._Instance.userdata.On_RefreshData -= userdata_On_RefreshData;
     }

@@ -402,6 +402,11 @@ public class GameManger : MonoBehaviour
 
                             _Score += 10;
                         }
+                        else
+                        {
+                            // A piece that does not fit goes back to its idle animation, as below.
+                            SelectBlockParent._RunType = ParentObject.AnimType.Play;
+                        }
 
                         // The clear check also runs after a drop that did not fit, so it may run
                         // on a map that is not yet full.
@@ -797,11 +802,15 @@ public class GameManger : MonoBehaviour
 
     public void UseItem()
     {
-        _UseItemGold = 100;
-
-        // A random piece number that still has empty cells is chosen. If none are left, the list
-        // is empty and indexing it throws.
+        // A random piece number that still has empty cells is chosen. If none are left, nothing is
+        // hinted and no gold is spent.
         List<int> BlockNumberList = MapData.GetEmptyBlock();
+        if (BlockNumberList.Count <= 0)
+        {
+            return;
+        }
+
+        _UseItemGold = 100;
 
         int Index = UnityEngine.Random.Range(0, BlockNumberList.Count);
 

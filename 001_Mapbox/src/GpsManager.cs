@@ -103,7 +103,7 @@ public class GpsManager : SingletonObject<GpsManager>
         double num22 = ((num19 * Math.Sin(p)) * (num19 * Math.Sin(p))) + (((num15 * num18) - ((num14 * num19) * Math.Cos(p))) * ((num15 * num18) - ((num14 * num19) * Math.Cos(p))));
         double num20 = (num14 * num18) + ((num15 * num19) * Math.Cos(p));
         double num21 = Math.Sqrt(num22) / num20;
-        double d = Math.Atan(num21);
+        double d = Math.Atan2(Math.Sqrt(num22), num20);
         double num23 = 0;
         // When num22 is 0, the division in the else branch would be by zero.
         if (num22 == 0)
@@ -131,7 +131,7 @@ public class GpsManager : SingletonObject<GpsManager>
         double num26 = (num7 / 16) * (Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23))) * (4 + (num7 * (4 - (3 * (Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23)))))));
         double num = v + ((1 - num26) * (num7 * num23)) * (Math.Acos(num20) + ((num26 * Math.Sin(Math.Acos(num20))) * (num24 + ((num26 * num20) * (-1 + ((2 * num24) * num24))))));
         // The result is scaled by num5, so its unit is num5's unit.
-        double num4 = num5 * ((num28 * (Math.Atan(num21) - num25)));
+        double num4 = num5 * ((num28 * (d - num25)));
         return num4;
     }
 }

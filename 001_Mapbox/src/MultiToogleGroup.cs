@@ -13,7 +13,8 @@ public class MultiToogleGroup : MonoBehaviour {
     
     /// <summary>
     /// Call this only once per group, because every call adds another listener to each toggle.
-    /// Setting isOn here already fires On_Value_Change.
+    /// Each toggle's isOn is set before its listener is added, so loading the list fires no
+    /// On_Value_Change.
     /// </summary>
     public void Init(List<string> IsOn_Index)
     {
@@ -23,8 +24,8 @@ public class MultiToogleGroup : MonoBehaviour {
         for (int i = 0; i < ChildToggleLIst.Count; i++)
         {
             Toggle tg = ChildToggleLIst[i];
-            ChildToggleLIst[i].onValueChanged.AddListener((bool state) => On_Value_Change(state, tg));
             tg.isOn = IsOn_Index.Contains(tg.name);
+            ChildToggleLIst[i].onValueChanged.AddListener((bool state) => On_Value_Change(state, tg));
             
         }
     }

@@ -3,6 +3,7 @@ using Mapbox.Unity.MeshGeneration.Data;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityBase.Pattern;
 using UnityBase.Resource;
@@ -146,6 +147,7 @@ public class NaviManager : MonoBehaviour
 	{
 		if(m_json != null)
 		{
+			MarkerDataList.Clear();
 			for (int i = 0; i < m_json.list.Count; i++)
 			{
 				JSONObject mdata = m_json.list[i];
@@ -196,7 +198,7 @@ public class NaviManager : MonoBehaviour
 		m_validatetestDataList.Add(new MarkerData(Lati + GetRevisionPosition(), Long + GetRevisionPosition(), 10029, "아이스크림 24시", "서울특별시 종로구 사직로 189", "Tel . 000-000-0028", 1,5));
 		m_validatetestDataList.Add(new MarkerData(Lati + GetRevisionPosition(), Long + GetRevisionPosition(), 10030, "철이네 철물점", "서울특별시 종로구 사직로 190", "Tel . 000-000-0029", 7,7));
 
-        // Unlike PasingMarkerData, this replaces the list, so RemoveMarkerObject drops every
+        // Like PasingMarkerData, this replaces the list, so RemoveMarkerObject drops every
         // marker whose No is not among 10001–10030.
         MarkerDataList.Clear();
 		MarkerDataList.AddRange(m_validatetestDataList);
@@ -233,6 +235,7 @@ public class NaviManager : MonoBehaviour
             MarkerList.Remove(delMarkerList[i]);
             obj.SetActive(false);
             delMarkerList[i].On_ClickMarker -= Marker_On_ClickMarker;
+            Player.On_ARCamera -= delMarkerList[i].On_ARCameraState;
         }
     }
 
@@ -257,21 +260,18 @@ public class NaviManager : MonoBehaviour
             MarkerData data = createMarkerList[i];
 
             // Reuse needs an inactive pooled marker whose type, ano and category all match,
-            // because the building, title and icon are baked in when the marker is built. A match
-            // keeps the marker data it was first given, since SetMarkerData is only called for
-            // freshly built markers.
+            // because the building, title and icon are baked in when the marker is built. Either
+            // way the marker is given the new data.
             MapBoxMarker marker = MarkerPool.Find(m => { return !m.gameObject.activeSelf && m.GetMarkerType == data.Type && m.GetMarkerAno == data.ano && m.GetMarkerCategory == data.Category; });
             if (marker == null)
             {                
                 marker = CreateMarkerObject(data);
                 MarkerPool.Add(marker);
-                marker.SetMarkerData(createMarkerList[i],this);
             }
+            marker.SetMarkerData(createMarkerList[i],this);
 
             marker.On_ClickMarker += Marker_On_ClickMarker;
-            // This subscription is added on every activation and never removed in
-            // RemoveMarkerObject, so a marker that is reused several times receives each
-            // On_ARCamera call once per activation.
+            // Removed again in RemoveMarkerObject when the marker is deactivated.
             Player.On_ARCamera += marker.On_ARCameraState;
                         
             MarkerList.Add(marker);
@@ -495,7 +495,7 @@ public class NaviManager : MonoBehaviour
 		{
 			// The map is centred only once, on the first fix. Later fixes move only the player and
 			// the marker list.
-			Map.LatitudeLongitudeString = string.Format("{0},{1}", latitude, longitude);
+			Map.LatitudeLongitudeString = string.Format(CultureInfo.InvariantCulture, "{0},{1}", latitude, longitude);
 			Map.enabled = true;
             // The map loads asynchronously, so the loading panel is closed after a fixed 2 s
             // rather than on completion.
@@ -515,9 +515,8 @@ public class NaviManager : MonoBehaviour
 		//네트워크 통신을 통한 리스트 데이터 
 		SingletonObject<TNNetworkUtil>._Instance.GetNaviMarkerData(latitude, longitude, (j) =>
         {
-            // Parsed data is appended to MarkerDataList without clearing it, so Nos from earlier
-            // positions stay in the list and their markers are never removed by
-            // RemoveMarkerObject.
+            // The parsed data replaces MarkerDataList, so markers of earlier positions that the
+            // server no longer gives are removed by RemoveMarkerObject.
             PasingMarkerData(j);
             //리프레쉬
             RefreshMarker();

@@ -84,8 +84,11 @@ public class SelectPet3DScroll : Base3DPageScroll
 					TextMesh CommentText = comment.transform.Find("Comment").GetComponent<TextMesh>();
 
 					Name.text = _data[i].Name;
-					// Assumes there are no more unowned pets than locked levels left.
-					CommentText.text = string.Format("{0} LV 획득 가능",LevelLock[LevelLockCount]);
+					// Pets past the last locked level left get no level line.
+					if (LevelLockCount < LevelLock.Count)
+					{
+						CommentText.text = string.Format("{0} LV 획득 가능",LevelLock[LevelLockCount]);
+					}
 					LevelLockCount += 1;
 
 					GameObject key = GameObject.Instantiate<GameObject>(Key.gameObject);

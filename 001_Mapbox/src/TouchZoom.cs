@@ -30,7 +30,7 @@ public class TouchZoom : MonoBehaviour
             if (Input.touchCount == 2)
             {
                 // 두 번째 터치가 시작될 때 두 터치의 좌표를 저장한다.
-                if (Input.GetTouch(0).phase == TouchPhase.Stationary && Input.GetTouch(1).phase == TouchPhase.Began)
+                if (Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     touch1 = Input.GetTouch(0).position;
                     touch2 = Input.GetTouch(1).position;

@@ -49,12 +49,10 @@ public class UIGame : UIManager
         {
             SingletonObject<TNNetworkUtil>._Instance.GetRanking(1, j =>
             {
-                if (!j.IsNull)
+                // Takes the entry flagged as the current user; without one the panel is left as it is.
+                JSONObject json = j.IsNull ? null : j.list.Find(m => m.GetField("me").b == true);
+                if (json != null)
                 {
-                    // Takes the entry flagged as the current user; if none is flagged, json is
-                    // null and the field reads throw.
-                    JSONObject json = j.list.Find(m => m.GetField("me").b == true);
-
                     string Ranking = ((int)json.GetField("rnk").n).ToString();
                     string Total = ((int)json.GetField("tot").n).ToString();
 

@@ -38,11 +38,10 @@ public class UIGameBlik : UIManager
         {
             SingletonObject<TNNetworkUtil>._Instance.GetRanking(2, j =>
             {
-                if (!j.IsNull)
+                // Takes the entry flagged as the current user; without one the panel is left as it is.
+                JSONObject json = j.IsNull ? null : j.list.Find(m => m.GetField("me").b == true);
+                if (json != null)
                 {
-                    // Fails with a null reference when no entry has "me" true.
-                    JSONObject json = j.list.Find(m => m.GetField("me").b == true);
-
                     string Ranking = ((int)json.GetField("rnk").n).ToString();
                     string Total = ((int)json.GetField("tot").n).ToString();
 

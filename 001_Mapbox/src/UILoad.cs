@@ -56,8 +56,8 @@ public class UILoad : UIManager
     IEnumerator waitfro(string url)
     {
         WWW www = new WWW(url);
-        // Waits for the request to finish; a failed request leaves text empty and GetField returns
-        // null.
+        // Waits for the request to finish; a failed request leaves text empty, and without a
+        // ServerState of "true" the boot goes on.
         yield return www;
         {
             if (www.isDone)
@@ -65,7 +65,8 @@ public class UILoad : UIManager
                 JSONObject json = new JSONObject(www.text, -2, false, false);
                 // A ServerState of "true" means maintenance: the Begin and End times are shown and
                 // OK quits the app.
-                if (json.GetField("ServerState").str == "true")
+                JSONObject state = json.GetField("ServerState");
+                if (state != null && state.str == "true")
                     FormMessageBox.Open(Singleton<UnityBase.Resource.ResourceManager>._Instance.Load<FormMessageBox>("UI", "MessageBox"), "서버 점검 안내", string.Format("고객 여러분의 양해 부탁드립니다.\ree 작업일시 : {0} ~ {1}", json.GetField("Begin").str, json.GetField("End").str), (r) => { Application.Quit();
                         return; }, FormMessageBox.modalType.OK);
                 else

@@ -119,7 +119,7 @@ public class UINavi : UIManager
                     string type = obj.GetField("type").str;
                     JSONObject obj_details = obj.GetField("detail");
                     // typ picks the message: 0 coins from amt, 1 a coupon name from cp, 2 points
-                    // from pt. Other values add a title but no message.
+                    // from pt. Other values add a title with an empty message.
                     int details_typ = (int)obj_details.GetField("typ").n;
 
 
@@ -141,11 +141,16 @@ public class UINavi : UIManager
                             JSONObject obj_voucher = obj_details.GetField("pt");
                             messageArray.Add(string.Format("{0}포인트리가 지급되었습니다", (int)obj_voucher.GetField("pntrAmt").n));
                             break;
+                        default:
+                            messageArray.Add(string.Empty);
+                            break;
                     }
                 }
-                // An empty list still reaches OnMessage, which indexes position 0 and expects at
-                // least one entry.
-                OnMessage(titleArray, messageArray, 0);
+                // OnMessage indexes position 0, so an empty list shows nothing.
+                if (messageArray.Count > 0)
+                {
+                    OnMessage(titleArray, messageArray, 0);
+                }
             }
         });
     }

@@ -25,7 +25,7 @@ public class UISpriteAlphaAnimation : MonoBehaviour
 
 	Image SpriteImage;
 
-	Color32 ImageColor;
+	Color ImageColor;
 
 	
 

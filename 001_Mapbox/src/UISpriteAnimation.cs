@@ -28,8 +28,9 @@ public class UISpriteAnimation : MonoBehaviour
 	public void Start()
 	{
 		SpriteAnimator = GetComponent<Image>();
-		// An empty list would make the modulo below divide by zero, so nothing plays.
-		if (SpriteList.Count > 0)
+		// Plays on start only when AwakeStart is set. An empty list would make the modulo below
+		// divide by zero, so nothing plays.
+		if (AwakeStart && SpriteList.Count > 0)
 		{
 			StartCoroutine(AnimationPlay());
 		}
@@ -69,7 +70,7 @@ public class UISpriteAnimation : MonoBehaviour
 			}
 
 
-		} while (isLoop);
+		} while (isLoop || i != 0);
 
 		// Only reached when isLoop is false, after one full pass.
 		On_AnimationEnd();

@@ -108,6 +108,7 @@ namespace Host
             StandIn.SetField(Ui.Add(bg, "Light", typeof(Image), typeof(UISpriteRotationAnimation)).GetComponent<UISpriteRotationAnimation>(), "Speed", 2f);
             GameObject fail = Ui.Off(Ui.Add(clear, "FailBG"));
             UISpriteAnimation cat = Ui.Add<UISpriteAnimation>(fail, "Cat");
+            cat.AwakeStart = true;
             cat.isLoop = true;
             cat.SpriteList.Add(new Sprite { name = "FailCat1" });
             cat.SpriteList.Add(new Sprite { name = "FailCat2" });

@@ -21,6 +21,7 @@ namespace Host
             {
                 GameObject loading = Ui.Add(null, "ClosedLoading", typeof(FormSceneLoad));
                 UISpriteAnimation spinner = Ui.Add<UISpriteAnimation>(loading, "SpriteAnim");
+                spinner.AwakeStart = true;
                 spinner.isLoop = true;
                 for (int i = 1; i <= 8; i++)
                 {
