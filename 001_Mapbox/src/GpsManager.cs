@@ -102,7 +102,6 @@ public class GpsManager : SingletonObject<GpsManager>
         double p = v;
         double num22 = ((num19 * Math.Sin(p)) * (num19 * Math.Sin(p))) + (((num15 * num18) - ((num14 * num19) * Math.Cos(p))) * ((num15 * num18) - ((num14 * num19) * Math.Cos(p))));
         double num20 = (num14 * num18) + ((num15 * num19) * Math.Cos(p));
-        double num21 = Math.Sqrt(num22) / num20;
         double d = Math.Atan2(Math.Sqrt(num22), num20);
         double num23 = 0;
         // When num22 is 0, the division in the else branch would be by zero.
