@@ -47,8 +47,7 @@ public class AndroidManager : SingletonObject<AndroidManager>
 
     public bool CheckApp(string Pakagename)
     {
-        bool result = curActivity.Call<bool>("CheckApp", Pakagename);
-        return result;
+        return curActivity.Call<bool>("CheckApp", Pakagename);
     }
 
     public void AccessToken(string gameID)
@@ -62,9 +61,9 @@ public class AndroidManager : SingletonObject<AndroidManager>
     /// stores 1, 2, 3 and 4. Fewer pairs, or a pair without a value, throws
     /// IndexOutOfRangeException.
     /// </summary>
-    public void AccessOK(string param1)
+    public void AccessOK(string msg)
     {
-        string[] Strparam = param1.Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] Strparam = msg.Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
         PlayerPrefs.SetString("lm_cid", Strparam[0].Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries)[1]);
         PlayerPrefs.SetString("lm_cust_no", Strparam[1].Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries)[1]);
         PlayerPrefs.SetString("lm_appid", Strparam[2].Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries)[1]);
@@ -79,8 +78,7 @@ public class AndroidManager : SingletonObject<AndroidManager>
 
     public string GetFCMToken()
     {
-        string param = curActivity.Call<string>("GetToken");
-        return param;
+        return curActivity.Call<string>("GetToken");
     }
 
     public bool CheckPermission()

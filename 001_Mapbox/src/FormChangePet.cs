@@ -46,9 +46,8 @@ public class FormChangePet : FormBase
         // A name without digits makes int.Parse throw.
         int _selectPet = int.Parse(subFormPet3D.GetSelectObject().name.Split(new string[]{"cat"},System.StringSplitOptions.RemoveEmptyEntries)[0]);
 
-        bool _haveState = Singleton<GlobalData>._Instance.CheckHavePet(_selectPet);
         // Unowned pets are ignored, and the form stays open.
-        if(_haveState)
+        if(Singleton<GlobalData>._Instance.CheckHavePet(_selectPet))
             SingletonObject<TNNetworkUtil>._Instance.SetUserPet(_selectPet.ToString(),() =>{
                 // The form closes only after the pet is set and user data is fetched again.
                 SingletonObject<TNNetworkUtil>._Instance.GetUserData(true, () => {

@@ -31,8 +31,7 @@ public class FormClause : FormBase
 
 			for (int i = 0; i < ToggleList.Count; i++)
 			{
-				Toggle temp = ToggleList[i];
-				temp.onValueChanged.AddListener((bool state) =>
+				ToggleList[i].onValueChanged.AddListener((bool state) =>
 				{
 					this.On_Change_Value();
 				});

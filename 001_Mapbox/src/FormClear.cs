@@ -181,10 +181,9 @@ public class FormClear : FormBase
         resultjsonData = m_json;
 
 
-        double typ = m_json.GetField("typ").n;
         // typ 0, 1 and 2 choose the coin, coupon and point sprites. Any other value keeps the
         // previous sprite.
-        switch ((int)typ)
+        switch ((int)m_json.GetField("typ").n)
         {
             case 0:
                 ResultPanel.transform.Find("ResultItem").GetComponent<Image>().sprite = Singleton<ResourceManager>._Instance.Load<Sprite>("Game", "LiveCoin");
