@@ -36,10 +36,10 @@ public class CompasManager : SingletonObject<CompasManager>
         if (RotateCenter == Vector3.forward || RotateCenter == Vector3.back)
             RotV3.z = -GetTrueHeading();
 
-        Quaternion qur = Quaternion.Euler(RotV3);
+        Quaternion targetRotation = Quaternion.Euler(RotV3);
 
         // Call this every frame. At 60 fps, t = 1.5/60 = 0.025, so each frame closes 2.5% of the
         // gap and the rotation eases toward the target without snapping.
-        obj.localRotation = Quaternion.Lerp(obj.transform.localRotation, qur, Time.deltaTime * 1.5f);
+        obj.localRotation = Quaternion.Lerp(obj.transform.localRotation, targetRotation, Time.deltaTime * 1.5f);
     }
 }

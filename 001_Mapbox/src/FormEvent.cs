@@ -10,7 +10,7 @@ public class FormEvent : FormBase{
 	private Button btn_View;
 	private Button btn_Close;
 
-	public event System.Action<string> On_Click_btn_View = (string a) => {  };
+	public event System.Action<string> On_Click_btn_View = (string m_url) => {  };
 
 	public override void Init()
 	{

@@ -11,7 +11,7 @@ public class FormGameSelect : FormBase
     /// </summary>
     public event System.Action On_Click_btn_Puzzle = () => { };
     public event System.Action On_Click_btn_Blik = () => { };
-    public event System.Action<int> On_Click_btn_Rank = (int a) => { };
+    public event System.Action<int> On_Click_btn_Rank = (int m_gameType) => { };
 
     public override void Init()
     {

@@ -35,26 +35,26 @@ public class FormMessageBox : FormBase
     {
         add
         {
-            Action<btnType> action = OnBoxAction;
-            Action<btnType> action2;
+            Action<btnType> current = OnBoxAction;
+            Action<btnType> expected;
             do
             {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action<btnType>>(ref OnBoxAction, (Action<btnType>)Delegate.Combine(action2, value), action);
+                expected = current;
+                current = System.Threading.Interlocked.CompareExchange<Action<btnType>>(ref OnBoxAction, (Action<btnType>)Delegate.Combine(expected, value), current);
             }
-            while (action != action2);
+            while (current != expected);
         }
 
         remove
         {
-            Action<btnType> action = OnBoxAction;
-            Action<btnType> action2;
+            Action<btnType> current = OnBoxAction;
+            Action<btnType> expected;
             do
             {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action<btnType>>(ref OnBoxAction, (Action<btnType>)Delegate.Remove(action2, value), action);
+                expected = current;
+                current = System.Threading.Interlocked.CompareExchange<Action<btnType>>(ref OnBoxAction, (Action<btnType>)Delegate.Remove(expected, value), current);
             }
-            while (action != action2);
+            while (current != expected);
         }
     }
     /// <summary>
@@ -105,11 +105,11 @@ public class FormMessageBox : FormBase
 		{
 			case modalType.OK:
 				btn_No.gameObject.SetActive(false);
-				RectTransform rtr_no = btn_Yes.GetComponent<RectTransform>();
+				RectTransform rtr_yes = btn_Yes.GetComponent<RectTransform>();
 				// With a single button, OK is centred and widened to 1080, twice the 540 width
 				// used when Cancel sits beside it.
-				rtr_no.anchoredPosition = new Vector2(0, -260);
-				rtr_no.sizeDelta = new Vector2(1080, 128);
+				rtr_yes.anchoredPosition = new Vector2(0, -260);
+				rtr_yes.sizeDelta = new Vector2(1080, 128);
 				btn_Yes.gameObject.SetActive(true);
 				break;
 			case modalType.OKCANCLE:
