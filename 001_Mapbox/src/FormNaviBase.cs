@@ -395,15 +395,13 @@ public class FormNaviBase : FormBase
     /// </summary>
     Vector2 GetPosition()
     {
-        Vector3 poi = NaviManager._Instance._Player.transform.position;
-        Vector3 worldPosition_convert = Camera.main.WorldToViewportPoint(new Vector3(poi.x, poi.y + 15, poi.z));
+        Vector3 playerPosition = NaviManager._Instance._Player.transform.position;
+        Vector3 worldPosition_convert = Camera.main.WorldToViewportPoint(new Vector3(playerPosition.x, playerPosition.y + 15, playerPosition.z));
         Vector2 worldObject_ScreenPosition = new Vector2(((Screen.width * worldPosition_convert.x)), (Screen.height * worldPosition_convert.y));
 
         // Shifts left by 188.5 pixels so the bubble sits relative to the pet rather than with its
         // anchor point on it.
-        Vector2 result = new Vector2(worldObject_ScreenPosition.x - 188.5f, worldObject_ScreenPosition.y);
-
-        return result;
+        return new Vector2(worldObject_ScreenPosition.x - 188.5f, worldObject_ScreenPosition.y);
     }
 
     public bool GetSubButtonOpen()

@@ -58,9 +58,7 @@ public class FromResultItem : FormBase
 
         // typ 0 is cat coins, 1 a coupon, 2 points; any other value leaves the previous look in
         // place.
-        int state = (int)m_json.GetField ("typ").n;
-
-        switch (state)
+        switch ((int)m_json.GetField ("typ").n)
         {
         case 0:
             Icon.sprite = Singleton<ResourceManager>._Instance.Load<Sprite>("Game", "ResultCoin");
