@@ -242,12 +242,12 @@ public class FormNaviCommentPanel : FormBase
             string TimeText = PlayerPrefs.GetString(TimeID);
 
             // Parse throws if the key is missing, since the stored string is then empty.
-            System.DateTime Time = System.DateTime.Parse(TimeText);
-            System.TimeSpan t = Time - System.DateTime.Now;
+            System.DateTime RetryTime = System.DateTime.Parse(TimeText);
+            System.TimeSpan TimeLeft = RetryTime - System.DateTime.Now;
 
             // Truncates toward zero, so 59.9 minutes left shows 59, and a past time shows a
             // negative or zero count.
-            No_TimeText.text = string.Format("{0}분 후 재탐색 가능", (int)t.TotalMinutes);
+            No_TimeText.text = string.Format("{0}분 후 재탐색 가능", (int)TimeLeft.TotalMinutes);
         }
     }
 

@@ -8,7 +8,7 @@ using UnityBase.Resource;
 /// </summary>
 public class FormPetFood : FormBase
 {
-    UIPetRoom _Instance;
+    UIPetRoom _uiManager;
 
     Text NameText;
     Button btn_Back;
@@ -26,7 +26,7 @@ public class FormPetFood : FormBase
         {
             InitState = true;
 
-            _Instance = UIManager._Instance as UIPetRoom;
+            _uiManager = UIManager._Instance as UIPetRoom;
 
             btn_Back = transform.Find("btn_Back").GetComponent<Button>();
             NameText = transform.Find("Text").GetComponent<Text>();
@@ -68,7 +68,7 @@ public class FormPetFood : FormBase
     /// <summary>
     /// Asks for confirmation, then checks money before calling the server.
     /// </summary>
-    void On_Click_btn_Buy(string m_value, int m_price)
+    void On_Click_btn_Buy(string m_snackId, int m_price)
     {
         FormMessageBox.Open(ResourceManager._Instance.Load<FormMessageBox>("UI", "MessageBox"),"간식주기", "간식을 사주시겠어요?", (r) =>
         {
@@ -80,13 +80,13 @@ public class FormPetFood : FormBase
                     {
                         // The snack is used first, then user data is fetched again, and only after
                         // that the box closes and the pet reacts.
-                        SingletonObject<TNNetworkUtil>._Instance.UsePetFood(m_value, () =>
+                        SingletonObject<TNNetworkUtil>._Instance.UsePetFood(m_snackId, () =>
                         {
                             SingletonObject<TNNetworkUtil>._Instance.GetUserData(false, () =>
                             {
                                 FormMessageBox._MessageBox.gameObject.SetActive(false);
                                 PetControll._Instance.PlayAnimation("eat");
-                                _Instance.SetPetText("뭔가 맛있는걸 사주면 기분이 좋아질 것 같아!!");
+                                _uiManager.SetPetText("뭔가 맛있는걸 사주면 기분이 좋아질 것 같아!!");
                                 Singleton<GlobalData>._Instance.userMissionData.SetData("4", 1);
                             });
                         });

@@ -52,18 +52,18 @@ public class FormPetRoom : FormBase
         if (InitState == false)
         {
             InitState = true;
-            Transform tm = transform.Find("TopPanel");
+            Transform TopPanelTm = transform.Find("TopPanel");
 
-            btn_Coupon = tm.Find("btn_Coupon").GetComponent<Button>();
-            btn_Setting = tm.Find("btn_Setting").GetComponent<Button>();
-            btn_Back = tm.Find("btn_Back").GetComponent<Button>();
+            btn_Coupon = TopPanelTm.Find("btn_Coupon").GetComponent<Button>();
+            btn_Setting = TopPanelTm.Find("btn_Setting").GetComponent<Button>();
+            btn_Back = TopPanelTm.Find("btn_Back").GetComponent<Button>();
 
 
-            Transform tm2 = transform.Find("BottomPanel");
+            Transform BottomPanelTm = transform.Find("BottomPanel");
 
-            btn_Play = tm2.Find("btn_Play").GetComponent<Button>();
-            btn_Shop = tm2.Find("btn_Shop").GetComponent<Button>();
-            btn_Ex_PetRoom = tm2.Find("btn_PetRoom").GetComponent<ExtendButton>();
+            btn_Play = BottomPanelTm.Find("btn_Play").GetComponent<Button>();
+            btn_Shop = BottomPanelTm.Find("btn_Shop").GetComponent<Button>();
+            btn_Ex_PetRoom = BottomPanelTm.Find("btn_PetRoom").GetComponent<ExtendButton>();
 
             StateForm = transform.Find("StatePanel").GetComponent<FormState>();
 

@@ -55,7 +55,7 @@ public class FormSelectInterast : FormBase
 
         //선택된 항목에 대한  String 을 만든다.
 
-        string TempString = string.Empty;
+        string SelectedString = string.Empty;
 
         int ChildCount = subFormInterast.transform.childCount;
 
@@ -65,10 +65,10 @@ public class FormSelectInterast : FormBase
 
             if (H_Toggle.isOn == true)
             {
-                TempString += string.Format("{0}{1}", H_Toggle.name, SplitString);
+                SelectedString += string.Format("{0}{1}", H_Toggle.name, SplitString);
             }
         }
 
-        return TempString;
+        return SelectedString;
     }
 }

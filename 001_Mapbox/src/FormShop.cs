@@ -130,7 +130,7 @@ public class FormShop : FormBase
             Gold.text = m_Data.Gold.ToString();
     }
 
-    private void item_On_Click_btn_Buy(ItemData m_BuyItemID)
+    private void item_On_Click_btn_Buy(ItemData m_BuyItem)
     {
         FormMessageBox.Open(Singleton<ResourceManager>._Instance.Load<FormMessageBox>("UI", "MessageBox"), "상점", "아이템을 구매하시겠습니까?", (result) => 
         {
@@ -138,12 +138,12 @@ public class FormShop : FormBase
             {
                 // Buying needs all four: enough gold, the prerequisite check, the level limit, and
                 // the item not already owned.
-                if (Singleton<GlobalData>._Instance.userdata.CheckUsePrice(m_BuyItemID.Price) &&
-                    Singleton<GlobalData>._Instance.CheckPreButItemData(m_BuyItemID.ID) && 
-                    Singleton<GlobalData>._Instance.userdata.LV >= m_BuyItemID.LimitLV &&
-                    Singleton<GlobalData>._Instance.GetUserItemData(m_BuyItemID.ID) == null)
+                if (Singleton<GlobalData>._Instance.userdata.CheckUsePrice(m_BuyItem.Price) &&
+                    Singleton<GlobalData>._Instance.CheckPreButItemData(m_BuyItem.ID) && 
+                    Singleton<GlobalData>._Instance.userdata.LV >= m_BuyItem.LimitLV &&
+                    Singleton<GlobalData>._Instance.GetUserItemData(m_BuyItem.ID) == null)
                 {
-                    SingletonObject<TNNetworkUtil>._Instance.BuyItem(m_BuyItemID.ID, () => {
+                    SingletonObject<TNNetworkUtil>._Instance.BuyItem(m_BuyItem.ID, () => {
                         // After a purchase, user data is fetched again before LoadData. Otherwise
                         // the bought item would still appear unowned and its slot would not
                         // advance.

@@ -67,11 +67,11 @@ public class FormState : FormBase
         // 180 exp shows just over half.
         if (maxlv > data.LV)
         {
-            ExpData expdata1 = GlobalData._Instance.LD_ExpData.GetLevelExpData (data.LV);
-            ExpData expdata2 = GlobalData._Instance.LD_ExpData.GetLevelExpData (data.LV + 1);
+            ExpData curExpData = GlobalData._Instance.LD_ExpData.GetLevelExpData (data.LV);
+            ExpData nextExpData = GlobalData._Instance.LD_ExpData.GetLevelExpData (data.LV + 1);
 
-            Exp.minValue = expdata1.Exp;
-            Exp.maxValue = expdata2.Exp;
+            Exp.minValue = curExpData.Exp;
+            Exp.maxValue = nextExpData.Exp;
             Exp.value = (float)data.Exp;
         }
         else
