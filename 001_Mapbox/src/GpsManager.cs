@@ -78,59 +78,58 @@ public class GpsManager : SingletonObject<GpsManager>
 
       
         // Degrees are converted to radians.
-        double a1 = P1_latitude * (3.141592653589793 / 180);
-        double b1 = P1_longitude * (3.141592653589793 / 180);
-        double a2 = P2_latitude * (3.141592653589793 / 180);
-        double b2 = P2_longitude * (3.141592653589793 / 180);
-        double num5 = 6356752.31414091;
-        double num6 = 6378137;
-        double num7 = 0.0033528107;
-        double num8 = num7 + (num7 * num7);
+        double lat1 = P1_latitude * (Math.PI / 180);
+        double lon1 = P1_longitude * (Math.PI / 180);
+        double lat2 = P2_latitude * (Math.PI / 180);
+        double lon2 = P2_longitude * (Math.PI / 180);
+        double semiMinorAxis = 6356752.31414091;
+        double semiMajorAxis = 6378137;
+        double flattening = 0.0033528107;
+        double num8 = flattening + (flattening * flattening);
         double num9 = num8 / 2;
-        double num10 = (num7 * num7) / 2;
-        double num11 = (num7 * num7) / 8;
-        double num12 = (num7 * num7) / 16;
-        double v = b2 - b1;
-        double num13 = (1 - num7) * Math.Tan(a1);
-        double x = Math.Atan(num13);
-        double num14 = Math.Sin(x);
-        double num15 = Math.Cos(x);
-        double num16 = (1 - num7) * Math.Tan(a2);
-        double num17 = Math.Atan(num16);
-        double num18 = Math.Sin(num17);
-        double num19 = Math.Cos(num17);
-        double p = v;
-        double num22 = ((num19 * Math.Sin(p)) * (num19 * Math.Sin(p))) + (((num15 * num18) - ((num14 * num19) * Math.Cos(p))) * ((num15 * num18) - ((num14 * num19) * Math.Cos(p))));
-        double num20 = (num14 * num18) + ((num15 * num19) * Math.Cos(p));
-        double d = Math.Atan2(Math.Sqrt(num22), num20);
-        double num23 = 0;
-        // When num22 is 0, the division in the else branch would be by zero.
-        if (num22 == 0)
+        double num10 = (flattening * flattening) / 2;
+        double num11 = (flattening * flattening) / 8;
+        double num12 = (flattening * flattening) / 16;
+        double lonDelta = lon2 - lon1;
+        double tanU1 = (1 - flattening) * Math.Tan(lat1);
+        double u1 = Math.Atan(tanU1);
+        double sinU1 = Math.Sin(u1);
+        double cosU1 = Math.Cos(u1);
+        double tanU2 = (1 - flattening) * Math.Tan(lat2);
+        double u2 = Math.Atan(tanU2);
+        double sinU2 = Math.Sin(u2);
+        double cosU2 = Math.Cos(u2);
+        double lambda = lonDelta;
+        double sinSqSigma = ((cosU2 * Math.Sin(lambda)) * (cosU2 * Math.Sin(lambda))) + (((cosU1 * sinU2) - ((sinU1 * cosU2) * Math.Cos(lambda))) * ((cosU1 * sinU2) - ((sinU1 * cosU2) * Math.Cos(lambda))));
+        double cosSigma = (sinU1 * sinU2) + ((cosU1 * cosU2) * Math.Cos(lambda));
+        double sigma = Math.Atan2(Math.Sqrt(sinSqSigma), cosSigma);
+        double sinAlpha = 0;
+        // When sinSqSigma is 0, the division in the else branch would be by zero.
+        if (sinSqSigma == 0)
         {
-            num23 = 0;
+            sinAlpha = 0;
         }
         else
         {
-            num23 = (num15 * num19) * (Math.Sin(p) / Math.Sqrt(num22));
+            sinAlpha = (cosU1 * cosU2) * (Math.Sin(lambda) / Math.Sqrt(sinSqSigma));
         }
-        double num24 = 0;
+        double cos2SigmaM = 0;
         // This guards the division by the squared cosine when it is 0.
-        if ((Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23))) == 0)
+        if ((Math.Cos(Math.Asin(sinAlpha)) * Math.Cos(Math.Asin(sinAlpha))) == 0)
         {
-            num24 = 0;
+            cos2SigmaM = 0;
         }
         else
         {
-            num24 = num20 - (((2 * num14) * num18) / (Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23))));
+            cos2SigmaM = cosSigma - (((2 * sinU1) * sinU2) / (Math.Cos(Math.Asin(sinAlpha)) * Math.Cos(Math.Asin(sinAlpha))));
         }
-        double num27 = (Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23))) * (((num6 * num6) - (num5 * num5)) / (num5 * num5));
-        double num28 = 1 + ((num27 / 16384) * (4096 + (num27 * (-768 + (num27 * (320 - (175 * num27)))))));
-        double num29 = (num27 / 1024) * (256 + (num27 * (-128 + (num27 * (74 - (47 * num27))))));
-        double num25 = num29 * (Math.Sqrt(num22) * (num24 + ((num29 / 4) * ((num20 * (-1 + ((2 * num24) * num24))) - (((num29 / 6) * num24) * ((-3 + (4 * num22)) * (-3 + ((4 * num24) * num24))))))));
-        double num26 = (num7 / 16) * (Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23))) * (4 + (num7 * (4 - (3 * (Math.Cos(Math.Asin(num23)) * Math.Cos(Math.Asin(num23)))))));
-        double num = v + ((1 - num26) * (num7 * num23)) * (Math.Acos(num20) + ((num26 * Math.Sin(Math.Acos(num20))) * (num24 + ((num26 * num20) * (-1 + ((2 * num24) * num24))))));
-        // The result is scaled by num5, so its unit is num5's unit.
-        double num4 = num5 * ((num28 * (d - num25)));
-        return num4;
+        double uSq = (Math.Cos(Math.Asin(sinAlpha)) * Math.Cos(Math.Asin(sinAlpha))) * (((semiMajorAxis * semiMajorAxis) - (semiMinorAxis * semiMinorAxis)) / (semiMinorAxis * semiMinorAxis));
+        double coefA = 1 + ((uSq / 16384) * (4096 + (uSq * (-768 + (uSq * (320 - (175 * uSq)))))));
+        double coefB = (uSq / 1024) * (256 + (uSq * (-128 + (uSq * (74 - (47 * uSq))))));
+        double deltaSigma = coefB * (Math.Sqrt(sinSqSigma) * (cos2SigmaM + ((coefB / 4) * ((cosSigma * (-1 + ((2 * cos2SigmaM) * cos2SigmaM))) - (((coefB / 6) * cos2SigmaM) * ((-3 + (4 * sinSqSigma)) * (-3 + ((4 * cos2SigmaM) * cos2SigmaM))))))));
+        double coefC = (flattening / 16) * (Math.Cos(Math.Asin(sinAlpha)) * Math.Cos(Math.Asin(sinAlpha))) * (4 + (flattening * (4 - (3 * (Math.Cos(Math.Asin(sinAlpha)) * Math.Cos(Math.Asin(sinAlpha)))))));
+        double nextLambda = lonDelta + ((1 - coefC) * (flattening * sinAlpha)) * (Math.Acos(cosSigma) + ((coefC * Math.Sin(Math.Acos(cosSigma))) * (cos2SigmaM + ((coefC * cosSigma) * (-1 + ((2 * cos2SigmaM) * cos2SigmaM))))));
+        // The result is scaled by semiMinorAxis, so its unit is that of semiMinorAxis (metres).
+        return semiMinorAxis * ((coefA * (sigma - deltaSigma)));
     }
 }
