@@ -274,8 +274,8 @@ public class GameManger : MonoBehaviour
         else
         {
             // With nothing under the pointer, the piece follows a point 15 units along the ray.
-            Vector3 Field = ray.GetPoint(15);
-            SelectBlockParent.transform.position = new Vector3(Field.x, Field.y, zDist);
+            Vector3 RayPoint = ray.GetPoint(15);
+            SelectBlockParent.transform.position = new Vector3(RayPoint.x, RayPoint.y, zDist);
         }
 
         SelectBlockParent.transform.localRotation = Quaternion.Euler(Vector3.zero);
@@ -292,18 +292,18 @@ public class GameManger : MonoBehaviour
             switch (hit.transform.tag)
             {
                 case "MapBlock":
-                    Block blockBase = hit.transform.GetComponent<Block>();
+                    Block hitBlock = hit.transform.GetComponent<Block>();
 
-                    Block block = MapData.GetMapBlock((int)blockBase.GetMapIndex().x, (int)blockBase.GetMapIndex().y);
+                    Block placedBlock = MapData.GetMapBlock((int)hitBlock.GetMapIndex().x, (int)hitBlock.GetMapIndex().y);
                     
                     // Tapping a filled cell lifts its whole piece back into the waiting row and
                     // costs 5 points.
-                    if(blockBase.IsMapBlock && block != null)
+                    if(hitBlock.IsMapBlock && placedBlock != null)
                     {
-                        block.GetParent().On_OutBlockEvent(MapData);
-                        block.GetParent().SetEffect(false);
-                        OutBlockList.Add(block.GetParent());
-                        block.GetParent()._RunType = ParentObject.AnimType.Play;
+                        placedBlock.GetParent().On_OutBlockEvent(MapData);
+                        placedBlock.GetParent().SetEffect(false);
+                        OutBlockList.Add(placedBlock.GetParent());
+                        placedBlock.GetParent()._RunType = ParentObject.AnimType.Play;
 
                         RefreshOutBlock();
 
@@ -324,13 +324,13 @@ public class GameManger : MonoBehaviour
             // When the ray misses every collider, a waiting piece is picked if any of its child
             // blocks lies within 1 unit of the point 10 units along the ray. The outer loop stops
             // at the first match.
-            Vector3 Field = ray.GetPoint(10);
+            Vector3 RayPoint = ray.GetPoint(10);
 
             for (int i = 0; i < OutBlockList.Count; i++)
             {
                 for (int j = 0; j < OutBlockList[i]._ChildBlocks.Count; j++)
                 {
-                    if(Vector3.Distance(OutBlockList[i]._ChildBlocks[j].transform.position, Field) < 1)
+                    if(Vector3.Distance(OutBlockList[i]._ChildBlocks[j].transform.position, RayPoint) < 1)
                     {
                         SelectOutBlock(OutBlockList[i]);
                         break;
@@ -755,19 +755,19 @@ public class GameManger : MonoBehaviour
 
                 for (int j = 0; j < OutBlockList[i]._ChildBlocks.Count; j++)
                 {
-                    Block NewBlock = OutBlockList[i]._ChildBlocks[j];
+                    Block ChildBlock = OutBlockList[i]._ChildBlocks[j];
 
-                    if (NewBlock.transform.localPosition.x < LeftLength)
-                        LeftLength = (int)NewBlock.transform.localPosition.x;
+                    if (ChildBlock.transform.localPosition.x < LeftLength)
+                        LeftLength = (int)ChildBlock.transform.localPosition.x;
 
-                    if (NewBlock.transform.localPosition.x > RightLength)
-                        RightLength = (int)NewBlock.transform.localPosition.x;
+                    if (ChildBlock.transform.localPosition.x > RightLength)
+                        RightLength = (int)ChildBlock.transform.localPosition.x;
 
-                    if (NewBlock.transform.localPosition.y < DownLenghth)
-                        DownLenghth = (int)NewBlock.transform.localPosition.y;
+                    if (ChildBlock.transform.localPosition.y < DownLenghth)
+                        DownLenghth = (int)ChildBlock.transform.localPosition.y;
 
-                    if (NewBlock.transform.localPosition.y > UpLenghth)
-                        UpLenghth = (int)NewBlock.transform.localPosition.y;
+                    if (ChildBlock.transform.localPosition.y > UpLenghth)
+                        UpLenghth = (int)ChildBlock.transform.localPosition.y;
                 }
 
                 Vector3 TargetPosition = ViewCamera.ScreenToWorldPoint(new Vector3(XPosition, YPosition, 0));

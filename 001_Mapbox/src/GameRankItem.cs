@@ -19,13 +19,13 @@ public class GameRankItem : MonoBehaviour
     /// </summary>
     Text ScoreText;
 
-    bool state;
+    bool isInit;
 
     public void Init()
     {
-        if (!state)
+        if (!isInit)
         {
-            state = true;
+            isInit = true;
             RankText = transform.Find ("Rank").GetComponent<Text> ();
             UserIDText = transform.Find ("UserID").GetComponent<Text> ();
             ScoreText = transform.Find ("Score").GetComponent<Text> ();
@@ -43,21 +43,21 @@ public class GameRankItem : MonoBehaviour
         ScoreText.text = string.Empty;
     }
 
-    public void SetData(JSONObject m_jsons)
+    public void SetData(JSONObject m_json)
     {
         Init ();
 
-        if (m_jsons.GetField ("rnk").n > 0) 
+        if (m_json.GetField ("rnk").n > 0) 
         {
             // The top three ranks are left without a number, presumably shown by other visuals in
             // the row.
-            if (m_jsons.GetField ("rnk").n > 3)
+            if (m_json.GetField ("rnk").n > 3)
             {
-                RankText.text = ((int)m_jsons.GetField ("rnk").n).ToString ();
+                RankText.text = ((int)m_json.GetField ("rnk").n).ToString ();
             }
 
-            UserIDText.text = m_jsons.GetField("nm").str;
-            ScoreText.text = ((int)m_jsons.GetField("tot").n).ToString ();
+            UserIDText.text = m_json.GetField("nm").str;
+            ScoreText.text = ((int)m_json.GetField("tot").n).ToString ();
         }
     }
 }

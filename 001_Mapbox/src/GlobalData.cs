@@ -132,8 +132,7 @@ public class GlobalData : Singleton<GlobalData>
         }
         for(int i=0;i<m_json.Count;i++)
         {
-            JSONObject Json = m_json[i];
-            userItemData.Add(new UserItemData(Json));
+            userItemData.Add(new UserItemData(m_json[i]));
         }
     }
 
@@ -148,9 +147,7 @@ public class GlobalData : Singleton<GlobalData>
 
         for (int i = 0; i < m_json.list.Count; i++)
         {
-            JSONObject Json = m_json.list[i];
-
-            UserPetData Data = new UserPetData(Json);
+            UserPetData Data = new UserPetData(m_json.list[i]);
 
             userPetData.Add(Data);
 
@@ -163,9 +160,9 @@ public class GlobalData : Singleton<GlobalData>
         }
     }
 
-    public bool CheckHavePet(int m_selectPetName)
+    public bool CheckHavePet(int m_selectPetType)
     {
-        return userPetData.Exists(m => m.PetType == m_selectPetName);
+        return userPetData.Exists(m => m.PetType == m_selectPetType);
     }
 
     public UserItemData GetUserItemData(string m_ID)

@@ -135,7 +135,7 @@ public class MapData
         return result;
     }
 
-    public List<Material> GetEmptyMaterialList(int m_emptyBlock)
+    public List<Material> GetEmptyMaterialList(int m_blockNumber)
     {
         List<Material> result = new List<Material>();
 
@@ -143,7 +143,7 @@ public class MapData
         {
             for (int j = 0; j < _LineCount; j++)
             {
-                if (PasingData[j, i] == m_emptyBlock)
+                if (PasingData[j, i] == m_blockNumber)
                 {
                     result.Add(BackBlock[j, i]);
                 }
