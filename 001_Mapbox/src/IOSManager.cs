@@ -99,15 +99,13 @@ public class IOSManager : SingletonObject<IOSManager>
     public bool iosGetAutoRun()
     {
        // The native string must be "True" or "False", in any case, or bool.Parse throws.
-       bool isR = bool.Parse(GetAutoRun());
-       return isR;
+       return bool.Parse(GetAutoRun());
     }
 
 
     public string iosGetGameMode()
     {
-        string mode = GetGameMode();
-        return mode;
+        return GetGameMode();
 
     }
 }

@@ -147,7 +147,6 @@ public class LocalMissionData : XmlRepository<MissionData>
     {
         DateTime DateTempData = DateTime.Now;
         // Stored as, for example, "2024/3/7". Only the year and month parts are read back.
-        string DateString = string.Format("{0}/{1}/{2}", DateTempData.Year, DateTempData.Month, DateTempData.Day);
-        _DayString = DateString;
+        _DayString = string.Format("{0}/{1}/{2}", DateTempData.Year, DateTempData.Month, DateTempData.Day);
     }
 }

@@ -59,9 +59,7 @@ public class LocalPetData : XmlRepository<PetData>
 
         ReturnData.AddRange(DataList.FindAll(m =>
         {
-            bool getb = true;
-
-            return m.FirstSelect == getb;
+            return m.FirstSelect;
         }
         ));
 

@@ -78,7 +78,7 @@ public class ParentObject : MonoBehaviour
             // None leaves the last pose in place; the transform is not reset when the animation
             // stops.
             this.transform.localScale = Vector3.Lerp(Vector3.one * 0.28f, Vector3.one * 0.32f, RotateValue);
-            this.transform.localRotation = Quaternion.Lerp(Quaternion.Euler(new Vector3(0, 0, 0)), Quaternion.Euler(new Vector3(20, -20, 0)), RotateValue);
+            this.transform.localRotation = Quaternion.Lerp(Quaternion.Euler(Vector3.zero), Quaternion.Euler(new Vector3(20, -20, 0)), RotateValue);
         }
     }
     public void AddChildBlock(Block childBlock)
