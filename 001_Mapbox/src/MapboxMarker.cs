@@ -207,8 +207,7 @@ public class MapBoxMarker : MonoBehaviour
     }
     private void OnTextClick()
     {
-        string url = string.Empty;
-        url = string.Format("https://m.shop.example/CXHIABNC0045.cms?mbrmchNo={0}&XCdntctnt={1}&YCdntctnte={2}", mdata.No, mdata.GPSPosition.x, mdata.GPSPosition.y);
+        string url = string.Format("https://m.shop.example/CXHIABNC0045.cms?mbrmchNo={0}&XCdntctnt={1}&YCdntctnte={2}", mdata.No, mdata.GPSPosition.x, mdata.GPSPosition.y);
         _uiManager.OpenARInfo(url, "샘플샵 가맹점 혜택보기");
     }
     private void OnMouseDown()

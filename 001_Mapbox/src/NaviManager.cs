@@ -96,15 +96,15 @@ public class NaviManager : MonoBehaviour
             // Every 0.5 s all tiles are scanned, and a tile with no children gets a ground plane.
             // Once the plane is added the tile has a child, so each tile is handled only once. The
             // loop never ends and runs for the whole life of the scene.
-            UnityTile[] objs = FindObjectsOfType<UnityTile>();
-            foreach (UnityTile item in objs)
+            UnityTile[] tiles = FindObjectsOfType<UnityTile>();
+            foreach (UnityTile tile in tiles)
             {
-                Transform obj = item.transform;
-                if (obj.childCount == 0)
+                Transform tileTransform = tile.transform;
+                if (tileTransform.childCount == 0)
                 {
                     GameObject Plane = Instantiate(BaseBackBlend);	//지면표시용
 
-                    Plane.transform.SetParent(obj);
+                    Plane.transform.SetParent(tileTransform);
                     Plane.transform.localPosition = new Vector3(0, 0.5f, 0);
                     Plane.transform.localScale = Vector3.one;
                 }
@@ -150,8 +150,7 @@ public class NaviManager : MonoBehaviour
 			MarkerDataList.Clear();
 			for (int i = 0; i < m_json.list.Count; i++)
 			{
-				JSONObject mdata = m_json.list[i];
-				MarkerDataList.Add(new MarkerData(mdata));
+				MarkerDataList.Add(new MarkerData(m_json.list[i]));
 			}
 		}
 	}
@@ -388,32 +387,32 @@ public class NaviManager : MonoBehaviour
 
 
         #region MARKER_OBJECT
-        GameObject Type = null;
+        GameObject MarkerIcon = null;
         switch (m_markerData.Type)
         {
             case "STAR":
                 // BaseMarkerList order is fixed: [0] ALIN and any unknown type, [1] STAR, [2]
                 // FEST.
-                Type = Instantiate(BaseMarkerList[1]);
+                MarkerIcon = Instantiate(BaseMarkerList[1]);
                 break;
             case "FEST":
-                Type = Instantiate(BaseMarkerList[2]);
+                MarkerIcon = Instantiate(BaseMarkerList[2]);
                 break;
             case "ALIN":
             default:
-                Type = Instantiate(BaseMarkerList[0]);
+                MarkerIcon = Instantiate(BaseMarkerList[0]);
                 break;
         }
-		if (Type != null) 
+		if (MarkerIcon != null) 
 		{
-			Type.transform.SetParent(Marker.transform);
-			Type.transform.localPosition = new Vector3 (0, 13, 0);
-            Type.transform.localScale = Vector3.one * 7;
-			Type.name = "Marker";
+			MarkerIcon.transform.SetParent(Marker.transform);
+			MarkerIcon.transform.localPosition = new Vector3 (0, 13, 0);
+            MarkerIcon.transform.localScale = Vector3.one * 7;
+			MarkerIcon.name = "Marker";
 		}
         #endregion
 
-        markerScript.SetObject(_MarkerBuildObject, Title, Type, mCollider);
+        markerScript.SetObject(_MarkerBuildObject, Title, MarkerIcon, mCollider);
         return markerScript;
     }
 
