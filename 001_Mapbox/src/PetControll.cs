@@ -151,8 +151,7 @@ public class PetControll : MonoBehaviour
         // Every pet variant is hidden before the current type is shown, so only one is active.
         for (int i = 0; i < ChildCount; i++)
         {
-            Transform obj = transform.GetChild(i);
-            obj.gameObject.SetActive(false);
+            transform.GetChild(i).gameObject.SetActive(false);
         }
 
         // Each pet type is loaded once and kept as a named child, then reused on later refreshes.

@@ -39,15 +39,15 @@ public class PetModel : MonoBehaviour
         {
             // Each body part may carry a plain or a skinned renderer, or both, and each one found
             // is textured. Reading .material gives this pet its own material copy.
-            MeshRenderer fillter = BodyList[i].GetComponent<MeshRenderer>();
-            if (fillter != null)
+            MeshRenderer bodyRenderer = BodyList[i].GetComponent<MeshRenderer>();
+            if (bodyRenderer != null)
             {
-                fillter.material.mainTexture = textureBody;
+                bodyRenderer.material.mainTexture = textureBody;
             }
-            SkinnedMeshRenderer SKfillter = BodyList[i].GetComponent<SkinnedMeshRenderer>();
-            if (SKfillter != null)
+            SkinnedMeshRenderer skinnedRenderer = BodyList[i].GetComponent<SkinnedMeshRenderer>();
+            if (skinnedRenderer != null)
             {
-                SKfillter.material.mainTexture = textureBody;
+                skinnedRenderer.material.mainTexture = textureBody;
             }
         }
     }
@@ -69,15 +69,15 @@ public class PetModel : MonoBehaviour
 
         for (int i = 0; i < BodyList.Count; i++)
         {
-            MeshRenderer fillter = BodyList[i].GetComponent<MeshRenderer>();
-            if (fillter != null)
+            MeshRenderer bodyRenderer = BodyList[i].GetComponent<MeshRenderer>();
+            if (bodyRenderer != null)
             {
-                fillter.material.mainTexture = (!m_shadow ? textureBody : null);
+                bodyRenderer.material.mainTexture = (!m_shadow ? textureBody : null);
             }
-            SkinnedMeshRenderer SKfillter = BodyList[i].GetComponent<SkinnedMeshRenderer>();
-            if (SKfillter != null)
+            SkinnedMeshRenderer skinnedRenderer = BodyList[i].GetComponent<SkinnedMeshRenderer>();
+            if (skinnedRenderer != null)
             {
-                SKfillter.material.mainTexture = (!m_shadow ? textureBody : null);
+                skinnedRenderer.material.mainTexture = (!m_shadow ? textureBody : null);
             }
         }
     }

@@ -61,14 +61,11 @@ public class SelectPet3DScroll : Base3DPageScroll
 
 					text.transform.localPosition = new Vector3(0, 3.15f, 0);
 					text.transform.localRotation = Quaternion.Euler(Vector3.up * 180);
-					TextMesh textMesh = text.GetComponent<TextMesh>();
 
-					textMesh.text = _data[i].Name;
+					text.GetComponent<TextMesh>().text = _data[i].Name;
 				}
 
-				PetModel pet = clone.GetComponent<PetModel>();
-
-				pet.LoadTexture(_data[i].Type,!_data[i].IsHave);
+				clone.GetComponent<PetModel>().LoadTexture(_data[i].Type,!_data[i].IsHave);
 				
 
 				if (Comment != null && _data[i].IsHave == false)
