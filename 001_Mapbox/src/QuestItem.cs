@@ -27,13 +27,13 @@ public class QuestItem : MonoBehaviour {
         {
             InitState = true;
 
-            Transform transform = this.transform.Find("SubRoot");
+            Transform subRoot = this.transform.Find("SubRoot");
 
-            for(int i = 0; i< transform.childCount; i++)
+            for(int i = 0; i< subRoot.childCount; i++)
             {
                 // Markers are the children of SubRoot; their order matches the quest's marker
                 // list.
-                ItemList.Add(transform.GetChild(i).GetComponent<StampListItem>());
+                ItemList.Add(subRoot.GetChild(i).GetComponent<StampListItem>());
             }
 
             tx_Title = this.transform.Find("TitleText").GetComponent<Text>();
@@ -66,7 +66,7 @@ public class QuestItem : MonoBehaviour {
         img_reward.sprite = ResourceManager._Instance.Load<Sprite>("Game",type);
 
 
-        bool State = true;
+        bool allDone = true;
 
         for (int i = 0; i < ItemList.Count; i++)
         {
@@ -75,14 +75,14 @@ public class QuestItem : MonoBehaviour {
 			ItemList[i].SetData(item);
 
 			// A single unfinished marker disables clearing.
-			if(State && !item.GetField("done").b)
+			if(allDone && !item.GetField("done").b)
 			{
-				State = false;
+				allDone = false;
 			}
 
         }
 
-		if (State)
+		if (allDone)
 		{
 			btn_Clear.transform.Find("Text").GetComponent<Text>().color = new Color32(255, 255, 255, 255);
 		}
@@ -91,7 +91,7 @@ public class QuestItem : MonoBehaviour {
 			btn_Clear.transform.Find("Text").GetComponent<Text>().color = new Color32(255, 255, 255, 128);
 		}
 
-		btn_Clear.interactable = State;
+		btn_Clear.interactable = allDone;
 
 	}
 

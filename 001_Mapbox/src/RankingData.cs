@@ -3,15 +3,15 @@ using UnityEngine.UI;
 public class RankingData : MonoBehaviour
 {
     Text tx_Rank, tx_Score;
-    bool state = false;
+    bool InitState = false;
     /// <summary>
     /// Looks up the child Text components once, on first use, and caches them for later calls.
     /// </summary>
     void Init()
     {
-        if (!state)
+        if (!InitState)
         {
-            state = true;
+            InitState = true;
             tx_Rank = transform.Find("tx_Rank").GetComponent<Text>();
             tx_Score = transform.Find("tx_Score").GetComponent<Text>();
         }
