@@ -113,8 +113,7 @@ public class UIAR : UIManager
         Box.SetActive(true);
         Manager.gameObject.SetActive(false);
 
-        Animator ani = Box.GetComponent<Animator>();
-        ani.Play("Clear");
+        Box.GetComponent<Animator>().Play("Clear");
         Singleton<GlobalData>._Instance.userMissionData.SetData("3", 1);
 
         SingletonObject<TNNetworkUtil>._Instance.ARGameEnd(true, j =>

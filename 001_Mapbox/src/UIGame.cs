@@ -70,7 +70,7 @@ public class UIGame : UIManager
                     else
                     {
                         // Only type 4 events supply the in-game notice.
-                        JSONObject evJson = gj.list.Find(m => m.GetField("typ").n == (double)4);
+                        JSONObject evJson = gj.list.Find(m => m.GetField("typ").n == 4);
 
                         if (evJson == null)
                         {

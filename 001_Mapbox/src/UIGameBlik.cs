@@ -22,7 +22,7 @@ public class UIGameBlik : UIManager
         BlikClearForm = transform.Find("FormBlikClear").GetComponent<FormBlikClear>();
         PauseForm = transform.Find("PausePanel").GetComponent<FormPause>();
 
-        GameManager._Instance.On_Game_End += _Instance_On_Game_End;
+        GameManager._Instance.On_Game_End += GameManager_On_Game_End;
 
         BlikbaseForm.On_Click_btn_Pause += BlikbaseForm_On_Click_btn_Pause;
 
@@ -57,7 +57,7 @@ public class UIGameBlik : UIManager
                     else
                     {
                         // Only type 4 events set the notice; none found leaves it empty.
-                        JSONObject evJson = gj.list.Find(m => m.GetField("typ").n == (double)4);
+                        JSONObject evJson = gj.list.Find(m => m.GetField("typ").n == 4);
 
                         if (evJson == null)
                         {
@@ -103,7 +103,7 @@ public class UIGameBlik : UIManager
 
     #region ClearForm 이벤트
 
-    private void _Instance_On_Game_End()
+    private void GameManager_On_Game_End()
     {
         // The turn count is sent in the score position for this mode.
         Singleton<GlobalData>._Instance.userMissionData.SetData("2", GameManager._Instance._nTurn);
