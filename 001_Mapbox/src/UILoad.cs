@@ -50,10 +50,10 @@ public class UILoad : UIManager
     public void GetServerState()
     {
         string url = "http://203.0.113.10/";
-        StartCoroutine(waitfro(url));
+        StartCoroutine(CheckServerState(url));
     }
 
-    IEnumerator waitfro(string url)
+    IEnumerator CheckServerState(string url)
     {
         WWW www = new WWW(url);
         // Waits for the request to finish; a failed request leaves text empty, and without a

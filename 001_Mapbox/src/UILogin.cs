@@ -176,16 +176,16 @@ public class UILogin : UIManager {
     /// </summary>
     public void LivLogin()
     {
-        UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance.ZenreroLogin((b) =>
+        UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance.ZenreroLogin((newUser) =>
         {
             if(Application.platform == RuntimePlatform.Android)
             {
                 LogFCMTokenState();
             }
-            if (b || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
+            if (newUser || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
             {
                 // ReLogin keeps the login result so the terms scene can tell the two cases apart.
-                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = b;
+                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = newUser;
                 UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene(SceneName.s_Clause);
             }
             else
@@ -206,7 +206,7 @@ public class UILogin : UIManager {
         Debug.Log("INx1");
         TNNetworkUtil.Init();
         Debug.Log("INx2");
-        UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance.ZenreroLogin((b) =>
+        UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance.ZenreroLogin((newUser) =>
         {
             Debug.Log("INx3");
             if (Application.platform == RuntimePlatform.Android)
@@ -214,9 +214,9 @@ public class UILogin : UIManager {
                 LogFCMTokenState();
             }
             Debug.Log("INx4");
-            if (b || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
+            if (newUser || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
             {
-                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = b;
+                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = newUser;
                 UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene(SceneName.s_Clause);
             }
             else
@@ -296,15 +296,15 @@ public class UILogin : UIManager {
     private void GuestDownForm_On_Click_btn_GuestLogin()
     {
         UnityBase.Pattern.Singleton<GlobalData>._Instance.loginType = GlobalData.LoginType.GUEST;
-        UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance.GuestLogin((b) =>
+        UnityBase.Pattern.SingletonObject<TNNetworkUtil>._Instance.GuestLogin((newUser) =>
         {
             if (Application.platform == RuntimePlatform.Android)
             {
                 LogFCMTokenState();
             }
-            if (b || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
+            if (newUser || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
             {
-                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = b;
+                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = newUser;
                 UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene(SceneName.s_Clause);
             }
             else
