@@ -114,10 +114,10 @@ public class UINavi : UIManager
             {
                 for (int i = 0; i < j.list.Count; i++)
                 {
-                    JSONObject obj = j.list[i];
-                    int cate = (int)obj.GetField("cate").n;
-                    string type = obj.GetField("type").str;
-                    JSONObject obj_details = obj.GetField("detail");
+                    JSONObject reward = j.list[i];
+                    int cate = (int)reward.GetField("cate").n;
+                    string type = reward.GetField("type").str;
+                    JSONObject obj_details = reward.GetField("detail");
                     // typ picks the message: 0 coins from amt, 1 a coupon name from cp, 2 points
                     // from pt. Other values add a title with an empty message.
                     int details_typ = (int)obj_details.GetField("typ").n;
@@ -314,9 +314,9 @@ public class UINavi : UIManager
     /// Reads interests back after saving and closes the form only then, so it shows the stored
     /// state.
     /// </summary>
-    private void SelectForm_On_Click_btn_Select_Send(string obj)
+    private void SelectForm_On_Click_btn_Select_Send(string m_interests)
     {
-        TNNetworkUtil._Instance.SetUserInterast(obj, () => {
+        TNNetworkUtil._Instance.SetUserInterast(m_interests, () => {
             TNNetworkUtil._Instance.GetUserInterast(()=> { SelectForm.Close(); });
         });
     }
@@ -361,9 +361,9 @@ public class UINavi : UIManager
         EventForm.Open();
     }
 
-    private void EventForm_On_Click_btn_View(string obj)
+    private void EventForm_On_Click_btn_View(string m_url)
     {
-        OpenARInfo(obj, "이벤트 자세히보기");
+        OpenARInfo(m_url, "이벤트 자세히보기");
     }
 
     public void TestButton()
