@@ -34,9 +34,7 @@ public class UserData : BaseRefreshData<UserData>
         Exp = 50;
         LV = 3;
         Gold = 10000;
-        List<string> l = new List<string>();
-        l.Add("Restaurant");
-        Interast = l;
+        Interast = new List<string> { "Restaurant" };
     }
 
     /// <summary>
@@ -87,8 +85,7 @@ public class UserData : BaseRefreshData<UserData>
 
         for(int i =0; i < m_data.list.Count; i++)
         {
-            JSONObject json = m_data[i];
-            Interast.Add(json.GetField("interesting").GetField("name").str);
+            Interast.Add(m_data[i].GetField("interesting").GetField("name").str);
         }
     }
 
@@ -101,8 +98,7 @@ public class UserData : BaseRefreshData<UserData>
 
         for (int i = 0; i < m_data.list.Count; i++)
         {
-            JSONObject json = m_data[i];
-            Interast.Add(json.GetField("name").str);
+            Interast.Add(m_data[i].GetField("name").str);
         }
     }
 
@@ -212,38 +208,38 @@ public class UserMissionData
     public void SetData(string m_missionID, int value)
     {
 
-        UserMissionData.UserMission m = missionList.Find((mission) => { return mission.missionID == m_missionID; });
+        UserMissionData.UserMission stamp = missionList.Find((mission) => { return mission.missionID == m_missionID; });
 
     
-        if(m != null)
+        if(stamp != null)
         {
-            // isCleared is true while this stamp was still below its limit before the update.
-            bool isCleared = m.LimitValue > m.Value;
+            // wasBelowLimit is true while this stamp was still below its limit before the update.
+            bool wasBelowLimit = stamp.LimitValue > stamp.Value;
 
             // Missions "1" and "2" keep the best value, and others add up. Take Value 3 and value
             // 5: "1" becomes 5, while other IDs become 8.
             if (m_missionID == "1" || m_missionID =="2")
             {
-                if (m.Value < value)
-                    m.Value = value;
+                if (stamp.Value < value)
+                    stamp.Value = value;
             }
             else
-                m.Value += value;
+                stamp.Value += value;
 
 
             // The new progress is written back to the global store by index.
-            switch (m.index)
+            switch (stamp.index)
             {
-                case 0: GlobalData._Instance.LD_MissionData._UserMissionValue1 = m.Value; break;
-                case 1: GlobalData._Instance.LD_MissionData._UserMissionValue2 = m.Value; break;
-                case 2: GlobalData._Instance.LD_MissionData._UserMissionValue3 = m.Value; break;
+                case 0: GlobalData._Instance.LD_MissionData._UserMissionValue1 = stamp.Value; break;
+                case 1: GlobalData._Instance.LD_MissionData._UserMissionValue2 = stamp.Value; break;
+                case 2: GlobalData._Instance.LD_MissionData._UserMissionValue3 = stamp.Value; break;
             }
 
-            Debug.LogError(isCleared);
+            Debug.LogError(wasBelowLimit);
 
             // The popup opens only when a stamp crosses its limit during this call. Later calls on
             // a finished stamp show nothing.
-            if (m.LimitValue <= m.Value && isCleared)
+            if (stamp.LimitValue <= stamp.Value && wasBelowLimit)
             {
                 Debug.LogError("In");
                 ModalMissionClear frame = ResourceManager._Instance.Load<ModalMissionClear>("UI", "ModalMissionClear");
@@ -300,8 +296,7 @@ public class UserMissionData
     public string GetMIsionvalue()
     {
         // For example, values 3, 5 and 1 give "3/5/1".
-        string m = string.Format("{0}/{1}/{2}", missionList[0].Value, missionList[1].Value, missionList[2].Value);
-        return m;
+        return string.Format("{0}/{1}/{2}", missionList[0].Value, missionList[1].Value, missionList[2].Value);
     }
 
 }
