@@ -43,14 +43,14 @@ public class UserItemPageScroll : BasePageScroll{
 		BaseScrollItem.gameObject.SetActive(false);
 
 		// Remainder for the last page; 7 items in groups of 3 gives 3 pages with 3, 3 and 1 items.
-		int num = _dataList.Count % ItemMaxCount;
+		int lastPageItemCount = _dataList.Count % ItemMaxCount;
 
-		int count1 = _dataList.Count / ItemMaxCount;
-		int count2 = (_dataList.Count % ItemMaxCount == 0)? 0:1;
-		int count3 = count1 + count2;
+		int fullPageCount = _dataList.Count / ItemMaxCount;
+		int partPageCount = (_dataList.Count % ItemMaxCount == 0)? 0:1;
+		int pageCount = fullPageCount + partPageCount;
 
 
-		for (int i = 0; i < count3; i++)
+		for (int i = 0; i < pageCount; i++)
 		{
 			GameObject BackGround = null;
 			
@@ -68,21 +68,21 @@ public class UserItemPageScroll : BasePageScroll{
 
 			}
 			int itemct = ItemMaxCount;
-			if(count3 -1 == i)
+			if(pageCount -1 == i)
 			{
-				if (num == 0)
+				if (lastPageItemCount == 0)
 				{
 					itemct = ItemMaxCount;
 				}
 				else
 				{
-					itemct = num;
+					itemct = lastPageItemCount;
 				}
 			}
 
 			for (int j = 0; j < itemct; j++)
 			{
-				int m = i * ItemMaxCount + j;
+				int dataIndex = i * ItemMaxCount + j;
 
 				GameObject item = null;
 
@@ -93,13 +93,13 @@ public class UserItemPageScroll : BasePageScroll{
 				}
 				else
 				{
-					item = CreateItem(_dataList[m]);
+					item = CreateItem(_dataList[dataIndex]);
 
 				}
 				item.transform.SetParent(BackGround.transform);
 
 				// Pooled items carry old data, so every item is refreshed here.
-				item.GetComponent<UserItemScrollItem>().SetData(_dataList[m]);
+				item.GetComponent<UserItemScrollItem>().SetData(_dataList[dataIndex]);
 			}
 
 
@@ -154,18 +154,18 @@ public class UserItemPageScroll : BasePageScroll{
 		for(int i = 0; i < Count ; i++)
 		{
 			// Always child 0, since reparenting shrinks the child list each time.
-			Transform tr = grid.transform.GetChild(0);
+			Transform group = grid.transform.GetChild(0);
 
-			int num = tr.childCount;
+			int itemCount = group.childCount;
 
-			for (int j = 0; j < num; j ++)
+			for (int j = 0; j < itemCount; j ++)
 			{
-				Transform item = tr.transform.GetChild(0);
+				Transform item = group.transform.GetChild(0);
 
 				item.SetParent(ItemPool);
 			}
 
-			tr.SetParent(ItemBackPool);
+			group.SetParent(ItemBackPool);
 			
 		}
 		
