@@ -188,21 +188,21 @@ namespace TalroDor.BallX {
         void CreateLine() {
             //Create one more row
             float rand;
-            float level1;
+            float threshold;
             // Only bricks go into Line, so its indices do not match columns. A row with no bricks
             // adds an empty list, which RemoveLineLog drops on the next turn.
             List<Cell> Line = new List<Cell>();
             for (int x = 0; x < numberOfColumn; x++) {
-                level1 = brickProbability;
+                threshold = brickProbability;
                 rand = UnityEngine.Random.Range( 0, maxSpawnProbability );
-                if (rand < level1) {
+                if (rand < threshold) {
                     //Create a Brick
                     Line.Add(CreateBrick(x, 0));
                     continue;
                 }
 
-                level1 += powerUpProbability;
-                if (rand < level1) {
+                threshold += powerUpProbability;
+                if (rand < threshold) {
                     //Create PowerUp
                     CreatePowerUp(x, 0);
                     continue;
@@ -440,9 +440,7 @@ namespace TalroDor.BallX {
         Vector3 GetPositionFromModel(int x, int y) {
             // Column x sits at (x + 1) * stepX, leaving one step of margin on the left, and row y
             // sits y steps below the container.
-            Vector3 localPos = new Vector3(stepX + x * stepX, (-y * stepX), 0.0f);
-
-            return localPos;
+            return new Vector3(stepX + x * stepX, (-y * stepX), 0.0f);
         }
 
         void SetUpPlayer() {

@@ -32,19 +32,19 @@ namespace Mapbox.Unity.Utilities
 				// before creating a new one.
 				var findName = "_" + typeof(T).Name;
 				
-				var obj = GameObject.Find(findName);
-				if (obj == null)
+				var hostObject = GameObject.Find(findName);
+				if (hostObject == null)
 				{
-					obj = new GameObject(findName);
+					hostObject = new GameObject(findName);
 				}
 				
 				// This hides the host object from the hierarchy and keeps it out of saved scenes.
-				obj.hideFlags = HideFlags.HideAndDontSave;
+				hostObject.hideFlags = HideFlags.HideAndDontSave;
 
-				sm_Instance = obj.GetComponent<T>();
+				sm_Instance = hostObject.GetComponent<T>();
 				// An existing component is reused, so repeated lookups never add a second one.
 				if (sm_Instance == null)
-					sm_Instance = obj.AddComponent(typeof(T)) as T;
+					sm_Instance = hostObject.AddComponent(typeof(T)) as T;
 			}
 			else
 			{
