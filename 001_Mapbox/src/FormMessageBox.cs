@@ -28,46 +28,16 @@ public class FormMessageBox : FormBase
 	Text TextBox;
 
     /// <summary>
-    /// Lock-free subscribe/unsubscribe: retry the compare-exchange until no other thread has
-    /// replaced the delegate in between.
-    /// </summary>
-    public event Action<btnType> On_Click_btn
-    {
-        add
-        {
-            Action<btnType> current = OnBoxAction;
-            Action<btnType> expected;
-            do
-            {
-                expected = current;
-                current = System.Threading.Interlocked.CompareExchange<Action<btnType>>(ref OnBoxAction, (Action<btnType>)Delegate.Combine(expected, value), current);
-            }
-            while (current != expected);
-        }
-
-        remove
-        {
-            Action<btnType> current = OnBoxAction;
-            Action<btnType> expected;
-            do
-            {
-                expected = current;
-                current = System.Threading.Interlocked.CompareExchange<Action<btnType>>(ref OnBoxAction, (Action<btnType>)Delegate.Remove(expected, value), current);
-            }
-            while (current != expected);
-        }
-    }
-    /// <summary>
     /// Starts as an empty delegate so the button listeners can invoke it without a null check.
     /// </summary>
-    Action<btnType> OnBoxAction = delegate (btnType btnType)
+    public event Action<btnType> On_Click_btn = delegate (btnType btnType)
     {
         return;
     };
 
     public override void Init()
     {
-        // Guards against adding the click listeners twice, which would fire OnBoxAction twice per
+        // Guards against adding the click listeners twice, which would fire On_Click_btn twice per
         // click.
         if (InitState == false)
         {
@@ -79,10 +49,10 @@ public class FormMessageBox : FormBase
             TextBox = transform.Find("TextBox").GetComponent<Text>();
 
             btn_Yes.onClick.AddListener(() => {
-                OnBoxAction(btnType.OK);
+                On_Click_btn(btnType.OK);
             });
             btn_No.onClick.AddListener(() => {
-                OnBoxAction(btnType.CANCLE);
+                On_Click_btn(btnType.CANCLE);
             });
         }
     }
@@ -97,7 +67,7 @@ public class FormMessageBox : FormBase
 		TextBox.text = m_Text;
 		// Replaces, rather than adds to, the previous handler, so a reused box never calls the
 		// callback of an earlier message. A null callback becomes a no-op.
-		OnBoxAction = modalEvent ?? delegate (btnType btnType) { };
+		On_Click_btn = modalEvent ?? delegate (btnType btnType) { };
 
 		// NET never reaches this switch because Open maps it to OKCANCLE; any other value leaves
 		// the button layout from the last call.

@@ -25,287 +25,25 @@ public class FormNaviBase : FormBase
     bool petTextState = true;
 
     /// <summary>
-    /// Each event below uses the same compare-exchange loop; the backing delegates start empty so
-    /// they can be invoked without null checks.
+    /// Each event below starts empty, so it can be invoked without a null check.
     /// </summary>
-    public event Action On_Click_btn_Game
-    {
-        add
-        {
-            Action action = OnGame;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnGame, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
+    public event Action On_Click_btn_Game = delegate { };
 
-        remove
-        {
-            Action action = OnGame;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnGame, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnGame = delegate ()
-    {
-        return;
-    };
+    public event Action On_Click_btn_Coupon = delegate { };
 
-    public event Action On_Click_btn_Coupon
-    {
-        add
-        {
-            Action action = OnCoupon;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnCoupon, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
+    public event Action On_Click_btn_PetRoom = delegate { };
 
-        remove
-        {
-            Action action = OnCoupon;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnCoupon, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnCoupon = delegate ()
-    {
-        return;
-    };
+    public event Action On_Click_btn_Setting = delegate { };
 
-    public event Action On_Click_btn_PetRoom
-    {
-        add
-        {
-            Action action = OnPetRoom;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnPetRoom, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
+    public event Action On_Click_btn_Notice = delegate { };
 
-        remove
-        {
-            Action action = OnPetRoom;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnPetRoom, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnPetRoom = delegate ()
-    {
-        return;
-    };
+    public event Action On_Click_btn_Stamp = delegate { };
 
-    public event Action On_Click_btn_Setting
-    {
-        add
-        {
-            Action action = OnSetting;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSetting, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
+    public event Action On_Click_btn_Select = delegate { };
 
-        remove
-        {
-            Action action = OnSetting;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSetting, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnSetting = delegate ()
-    {
-        return;
-    };
+    public event Action<bool> On_Click_toggle_View = delegate { };
 
-    public event Action On_Click_btn_Notice
-    {
-        add
-        {
-            Action action = OnNotice;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnNotice, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
-
-        remove
-        {
-            Action action = OnNotice;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnNotice, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnNotice = delegate ()
-    {
-        return;
-    };
-
-    public event Action On_Click_btn_Stamp
-    {
-        add
-        {
-            Action action = OnStamp;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnStamp, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
-
-        remove
-        {
-            Action action = OnStamp;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnStamp, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnStamp = delegate ()
-    {
-        return;
-    };
-
-    public event Action On_Click_btn_Select
-    {
-        add
-        {
-            Action action = OnSelect;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSelect, (Action)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
-
-        remove
-        {
-            Action action = OnSelect;
-            Action action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action>(ref OnSelect, (Action)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action OnSelect = delegate ()
-    {
-        return;
-    };
-
-    public event Action<bool> On_Click_toggle_View
-    {
-        add
-        {
-            Action<bool> action = OnViewChange;
-            Action<bool> action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnViewChange, (Action<bool>)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
-
-        remove
-        {
-            Action<bool> action = OnViewChange;
-            Action<bool> action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnViewChange, (Action<bool>)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action<bool> OnViewChange = delegate (bool state)
-    {
-        return;
-    };
-
-    public event Action<bool> On_Open_Menu_State
-    {
-        add
-        {
-            Action<bool> action = OnSubButton;
-            Action<bool> action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnSubButton, (Action<bool>)Delegate.Combine(action2, value), action);
-            }
-            while (action != action2);
-        }
-
-        remove
-        {
-            Action<bool> action = OnSubButton;
-            Action<bool> action2;
-            do
-            {
-                action2 = action;
-                action = System.Threading.Interlocked.CompareExchange<Action<bool>>(ref OnSubButton, (Action<bool>)Delegate.Remove(action2, value), action);
-            }
-            while (action != action2);
-        }
-    }
-    Action<bool> OnSubButton = delegate (bool state)
-    {
-        return;
-    };
+    public event Action<bool> On_Open_Menu_State = delegate { };
 
     /// <summary>
     /// Assumes UIManager._Instance is a UINavi; otherwise the cast throws.
@@ -329,7 +67,7 @@ public class FormNaviBase : FormBase
 
         btn_Select.onClick.AddListener(() =>
         {
-            OnSelect();
+            On_Click_btn_Select();
         });
 
         btn_Ex_Menu.On_Click_btn_SubButton += Btn_Ex_Menu_On_Click_btn_SubButton;
@@ -339,9 +77,9 @@ public class FormNaviBase : FormBase
             On_CompasChange(value);
         });
 
-        // Forwards the menu's open-state event to OnSubButton as it is when the menu raises it, so
-        // handlers added later through On_Open_Menu_State are called too.
-        btn_Ex_Menu.On_Open_SubBUtton += (bool state) => { OnSubButton(state); };
+        // Forwards the menu's open-state event to On_Open_Menu_State as it is when the menu raises
+        // it, so handlers added later are called too.
+        btn_Ex_Menu.On_Open_SubBUtton += (bool state) => { On_Open_Menu_State(state); };
 
         SetPetText();
     }
@@ -477,37 +215,37 @@ public class FormNaviBase : FormBase
             {
                 case "btn_Game":
                 {
-                    OnGame();
+                    On_Click_btn_Game();
                 }
                 break;
 
                 case "btn_Coupon":
                 {
-                    OnCoupon();
+                    On_Click_btn_Coupon();
                 }
                 break;
 
                 case "btn_petRoom":
                 {
-                    OnPetRoom();
+                    On_Click_btn_PetRoom();
                 }
                 break;
 
                 case "btn_Setting":
                 {
-                    OnSetting();
+                    On_Click_btn_Setting();
                 }
                 break;
 
                 case "btn_Notice":
                 {
-                    OnNotice();
+                    On_Click_btn_Notice();
                 }
                 break;
 
                 case "btn_Stamp":
                 {
-                    OnStamp();
+                    On_Click_btn_Stamp();
                 }
                 break;
             }
