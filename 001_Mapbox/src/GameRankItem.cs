@@ -19,13 +19,13 @@ public class GameRankItem : MonoBehaviour
     /// </summary>
     Text ScoreText;
 
-    bool isInit;
+    bool InitState;
 
     public void Init()
     {
-        if (!isInit)
+        if (!InitState)
         {
-            isInit = true;
+            InitState = true;
             RankText = transform.Find ("Rank").GetComponent<Text> ();
             UserIDText = transform.Find ("UserID").GetComponent<Text> ();
             ScoreText = transform.Find ("Score").GetComponent<Text> ();
