@@ -85,11 +85,6 @@ public class GpsManager : SingletonObject<GpsManager>
         double semiMinorAxis = 6356752.31414091;
         double semiMajorAxis = 6378137;
         double flattening = 0.0033528107;
-        double num8 = flattening + (flattening * flattening);
-        double num9 = num8 / 2;
-        double num10 = (flattening * flattening) / 2;
-        double num11 = (flattening * flattening) / 8;
-        double num12 = (flattening * flattening) / 16;
         double lonDelta = lon2 - lon1;
         double tanU1 = (1 - flattening) * Math.Tan(lat1);
         double u1 = Math.Atan(tanU1);
