@@ -100,7 +100,7 @@ public class AndroidManager : SingletonObject<AndroidManager>
 
     public string GetGameMode()
     {
-        return (curActivity.Call<string>("GetGameMode"));
+        return curActivity.Call<string>("GetGameMode");
     }
 
     public void MainMenu()

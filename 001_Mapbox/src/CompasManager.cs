@@ -19,7 +19,7 @@ public class CompasManager : SingletonObject<CompasManager>
             return 0;
         // Unity reports trueHeading only while location updates are running, and GpsManager starts
         // them.
-        return Input.compass.trueHeading; ;
+        return Input.compass.trueHeading;
     }
 
 

@@ -373,7 +373,7 @@ namespace TalroDor.BallX {
                 pickable = addBall.transform;
             } else {
                 AddCoin addCoin = Instantiate(addCoinPrefab);
-                addCoin.OnCollision += AddCoin_OnCollision; ;
+                addCoin.OnCollision += AddCoin_OnCollision;
                 pickable = addCoin.transform;
             }
 
@@ -392,7 +392,7 @@ namespace TalroDor.BallX {
         }
         private void AddCoin_OnCollision(AddCoin sender) {
             // Adds 10, because the setter accumulates.
-            this._HaveGameGold = (10);
+            this._HaveGameGold = 10;
             cells.Remove(sender.transform);
         }
         public void DestroyItem(Transform item) {
@@ -534,7 +534,7 @@ namespace TalroDor.BallX {
             // The item can be used only between turns, with every ball at rest. Each use adds 150
             // to the spent gold.
             if (TurnMoveState == false && player.AllBallsStoped) {
-                this._UseItemGold = (150);
+                this._UseItemGold = 150;
                 LastLineClear();
             }
 
