@@ -40,7 +40,7 @@ public class GlobalData : Singleton<GlobalData>
         set { PlayerPrefs.SetString("JoinState", value); }
     }
 
-    public bool ReLogin = false;
+    public bool NewUser = false;
 
     /// <summary>
     /// The flag is stored inverted: 0 or a missing key means on. A fresh install therefore starts

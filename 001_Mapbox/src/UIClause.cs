@@ -28,7 +28,7 @@ public class UIClause : UIManager
             Singleton<GlobalData>._Instance._JoinType = "1";
 
             //정보 가져오기
-            if (!Singleton<GlobalData>._Instance.ReLogin)
+            if (!Singleton<GlobalData>._Instance.NewUser)
             {
                 SingletonObject<TNNetworkUtil>._Instance.GetUserData(true, () =>
                 {

@@ -184,8 +184,8 @@ public class UILogin : UIManager {
             }
             if (newUser || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
             {
-                // ReLogin keeps the login result so the terms scene can tell the two cases apart.
-                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = newUser;
+                // NewUser keeps the login result so the terms scene can tell the two cases apart.
+                UnityBase.Pattern.Singleton<GlobalData>._Instance.NewUser = newUser;
                 UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene(SceneName.s_Clause);
             }
             else
@@ -216,7 +216,7 @@ public class UILogin : UIManager {
             Debug.Log("INx4");
             if (newUser || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
             {
-                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = newUser;
+                UnityBase.Pattern.Singleton<GlobalData>._Instance.NewUser = newUser;
                 UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene(SceneName.s_Clause);
             }
             else
@@ -304,7 +304,7 @@ public class UILogin : UIManager {
             }
             if (newUser || string.IsNullOrEmpty(UnityBase.Pattern.Singleton<GlobalData>._Instance._JoinType))
             {
-                UnityBase.Pattern.Singleton<GlobalData>._Instance.ReLogin = newUser;
+                UnityBase.Pattern.Singleton<GlobalData>._Instance.NewUser = newUser;
                 UnityBase.Pattern.Singleton<TNSceneManager>._Instance.LoadScene(SceneName.s_Clause);
             }
             else
