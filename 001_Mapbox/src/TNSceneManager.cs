@@ -9,7 +9,7 @@ using UIManager = UnityBase.UI.UIManager;
 /// </summary>
 public class TNSceneManager : Singleton<TNSceneManager>
 {
-    public GameObject Test;
+    public GameObject SceneLoading;
     /// <summary>
     /// The enum member's name is used as the scene name, so each member must match a scene in the
     /// build.
@@ -20,7 +20,7 @@ public class TNSceneManager : Singleton<TNSceneManager>
         // loads.
         if (UIManager._Instance != null)
         {
-            Test = UIManager._Instance.SetSceneLoading("UI", "ClosedLoading",-50);
+            SceneLoading = UIManager._Instance.SetSceneLoading("UI", "ClosedLoading",-50);
         }
 
         SceneManager.LoadSceneAsync(sceneName.ToString());
