@@ -95,7 +95,7 @@ public static class Program
         {
             for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
             {
-                string p = Path.Combine(d.FullName, "001_Mapbox", "Resources", "Xml");
+                string p = Path.Combine(d.FullName, "Game", "Resources", "Xml");
                 if (Directory.Exists(p))
                 {
                     return p;
@@ -108,7 +108,7 @@ public static class Program
         {
             return copied;
         }
-        throw new DirectoryNotFoundException("no 001_Mapbox/Resources/Xml above the working folder; pass --data DIR");
+        throw new DirectoryNotFoundException("no Game/Resources/Xml above the working folder; pass --data DIR");
     }
 
     static X509Certificate2 MakeCertificate()
